@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty holder class with no members.
+/// </summary>
+public class BerrySplat_script
+{
+}

@@ -1,0 +1,9 @@
+using System.Xml.Serialization;
+using UnityEngine;
+
+/// <summary>
+/// Holds no members.
+/// </summary>
+public class DrawThoughtCloudRT_script
+{
+}

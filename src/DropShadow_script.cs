@@ -1,0 +1,10 @@
+using UnityEngine;
+
+// drop shadow
+
+public class DropShadow_script
+{
+	public DropShadow_script()
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty class.
+/// </summary>
+public class FactTile_script
+{
+}

@@ -27,7 +27,7 @@ public class GB_Explore_script : MonoBehaviour
 	public void Update()
 	{
 		if(firstFrame){
-			TAUtils.AddColliders(sceneRoot.transform);
+			LU_GeneralUtils.AddColliders(sceneRoot.transform);
 			DoGrass();
 			
 			Exc_Ctl_CameraControl cc = (Exc_Ctl_CameraControl)GetComponent(typeof(Exc_Ctl_CameraControl));

@@ -41,6 +41,10 @@ internal class LU_DevButton
 		state = 0;
 	}
 	
+	// Grey buttons of the auto width; the one without x is centred across the screen.
+	public LU_DevButton(int _y, string _name) : this(0, _y, Color.gray, _name) { x = (Screen.width - w) / 2; }
+	public LU_DevButton(int _x, int _y, string _name) : this(_x, _y, Color.gray, _name) { }
+	
 	public LU_DevButton(int _x, int _y, int _w, int _h, Color _color, string _name)
 	{
 		x = _x;

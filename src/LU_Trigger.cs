@@ -7,7 +7,7 @@ public partial class LU_Trigger
 {
 	public LU_Trigger(GameObject triggerGameObject)
 	{
-		_Trigger(triggerGameObject);
+		bounds = triggerGameObject.renderer.bounds;
 	}
 
 

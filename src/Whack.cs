@@ -325,7 +325,7 @@ class Whack : MonoBehaviour {
         G.player.SetRotation(scratchStartLocation.transform.rotation);
     
         // Colliders are added before triggers and raycasting camera rely on the scene geometry.
-        TAUtils.AddColliders(sceneRoot.transform);
+        LU_GeneralUtils.AddColliders(sceneRoot.transform);
 
         firstFrame = false;
 

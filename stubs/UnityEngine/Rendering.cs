@@ -255,6 +255,7 @@ namespace UnityEngine
 
         public static void PushMatrix() { saved.Push(modelview); }
         public static void PopMatrix() { if (saved.Count > 0) modelview = saved.Pop(); }
+        public static void LoadPixelMatrix() { }     // sets the projection, which is not kept
         public static void Begin(int mode) { }
         public static void End() { }
         public static void Vertex(Vector3 v) { }

@@ -732,7 +732,7 @@ public class GB : MonoBehaviour
 		if(ShellControl_script.ShellAndMouse && ShellControl_script.ShellAndMouse.active) return GameModeEnum.GM_SHELL;
 		if(WalkScratch_script.isRunningForward) return GameModeEnum.GM_RUNNING_FWD;
 		if(WalkScratch_script.isRunningBackward) return GameModeEnum.GM_RUNNING_BCK;
-		if(WalkScratch_script.jumpState!=WalkScratch_script.JumpStateEnum.NONE) return GameModeEnum.GM_JUMPING;
+		if(WalkScratch_script.jumpState!=WalkScratch_script.JumpStateEnum.NOT) return GameModeEnum.GM_JUMPING;
 		return GameModeEnum.GM_STANDING;
 	}
 	

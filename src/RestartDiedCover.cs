@@ -74,7 +74,7 @@ public class RestartDiedCover : TextureWindow
                 startedLoad = true;
                 Application.LoadLevel(LevelControl_script.GetBasketName());
                 GB.CurrentGameModeMusic = GB.GameModeMusicEnum.WALKING;
-                GB_Machine_script.playedWaaah = false;
+                GB.playedWaaah = false;
 
 
                 // Restarting the clock makes the second phase time from the load call.

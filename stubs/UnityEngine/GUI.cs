@@ -66,7 +66,9 @@ namespace UnityEngine
     {
         public string text { get; set; } = "";
         public Vector2 pixelOffset { get; set; }
-        public Material material { get; set; }
+        public Material material { get; set; } = new Material(Material.DiffuseSource);   // the font's material
+        public TextAnchor anchor { get; set; }
+        public Font font { get; set; }
     }
 
     public class GUITexture : GUIElement

@@ -55,6 +55,25 @@ namespace UnityEngine
             else if (target != null) target.keepOnLoad = true;
         }
 
+        // The active objects of the scene, or their components, of the type.
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            List<Object> found = new List<Object>();
+            foreach (GameObject go in PlayerLoop.gameObjects.ToArray())
+            {
+                if (!go.inScene || !go.active) continue;
+                if (type.IsInstanceOfType(go)) found.Add(go);
+                foreach (Component c in go.components) if (!c.destroyed && type.IsInstanceOfType(c)) found.Add(c);
+            }
+            return found.ToArray();
+        }
+
+        public static Object FindObjectOfType(Type type)
+        {
+            Object[] found = FindObjectsOfType(type);
+            return found.Length > 0 ? found[0] : null;
+        }
+
         public static Object Instantiate(Object original)
         {
             if (original is GameObject go) return go.Copy(null);

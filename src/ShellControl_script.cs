@@ -23,6 +23,12 @@ public class ShellControl_script : MonoBehaviour
 	public static GameObject Button_Home2;
 	public static GameObject Button_ReallyQuit;
 	public static ArrayList classNameList = new ArrayList();
+	public static GameObject MessageFrame;
+	public static GameObject SavedGamesFrame_SelectClass, SliderHorz_ClassNames;
+	public static GameObject SavedGamesFrame_SelectClassGame, SliderHorz_ClassGameNames;
+	public static ArrayList classGameNameList = new ArrayList();
+	public static int maxNumClassNamesShown = 5;
+	public static int maxNumClassGameNamesShown = 5;
 
 	protected static GameObject Tutorial;
 
@@ -41,6 +47,11 @@ public class ShellControl_script : MonoBehaviour
 		Button_Home2           = GameObject.Find("Button_Home2");
 		Button_ReallyQuit      = GameObject.Find("Button_ReallyQuit");
 		Tutorial               = GameObject.Find("Tutorial");
+		MessageFrame           = GameObject.Find("MessageFrame");
+		SavedGamesFrame_SelectClass     = GameObject.Find("SavedGamesFrame_SelectClass");
+		SliderHorz_ClassNames           = GameObject.Find("SliderHorz_ClassNames");
+		SavedGamesFrame_SelectClassGame = GameObject.Find("SavedGamesFrame_SelectClassGame");
+		SliderHorz_ClassGameNames       = GameObject.Find("SliderHorz_ClassGameNames");
 		SavedGamesFinalText = new GameObject[5];
 		for (int i = 0; i < 5; i++) SavedGamesFinalText[i] = GameObject.Find("SavedGamesFinalText" + i);
 	}
@@ -132,5 +143,26 @@ public class ShellControl_script : MonoBehaviour
 		FileIO_script.LoadHomeGame(slot);
 		GB.CurrentGameModeMusic = GB.GameModeMusicEnum.WALKING;
 		Application.LoadLevel(LevelControl_script.GetBasketName());
+	}
+
+	// The sliders scroll the class lists: the lines ClassNameText0.. (ClassGameNameText0..) show the
+	// names from firstIndex on.
+	public static void PositionSchoolClassList(int firstIndex)     { ShowList(classNameList, firstIndex, "ClassNameText", maxNumClassNamesShown); }
+	public static void PositionSchoolClassGameList(int firstIndex) { ShowList(classGameNameList, firstIndex, "ClassGameNameText", maxNumClassGameNamesShown); }
+
+	protected static void ShowList(ArrayList list, int first, string lineName, int shown)
+	{
+		if (first > list.Count - shown) first = list.Count - shown;
+		if (first < 0) first = 0;
+		for (int i = 0; i < shown; i++)
+		{
+			GameObject line = GameObject.Find(lineName + i);
+			if (line != null) line.guiText.text = first + i < list.Count ? (string)list[first + i] : "";
+		}
+	}
+
+	public static void LowerFrameRateAdjustDlg()
+	{
+		foreach (NewTAFPSDlg dlg in FindObjectsOfType(typeof(NewTAFPSDlg))) dlg.enabled = false;
 	}
 }

@@ -7,7 +7,10 @@ using UnityEngine;
 public class ShellWindows_script : MonoBehaviour
 {
 	public	AudioClip		escapeAsset;
+	public	AudioClip		buttonPress1Asset;
+	public	AudioClip		buttonPress2Asset;
 	public	AudioClip		buttonPress3Asset;
+	public	AudioClip		overButton1Asset;
 	public	AudioClip		stoneBounce1Asset;
 	public	AudioClip		stoneBounce2Asset;
 	public	AudioClip		stoneBounce3Asset;
@@ -21,6 +24,19 @@ public class ShellWindows_script : MonoBehaviour
 
 	public	Texture2D		solidColorBlackAsset;
 	public	Texture2D		resultsPanelAsset;
+	public	Texture2D		mousePointerAsset;
+	public	Texture2D		button_YesAsset, button_YesOverAsset, button_YesDownAsset;
+	public	Texture2D		button_NoAsset, button_NoOverAsset, button_NoDownAsset;
+	public	Font			fontArial_NarrowBold32Black;
+
+	// The recycle screens (RecycleFrame2 three worlds, RecycleFrame four).
+	public	Texture2D		recycleFrameAsset, recycleFrameAsset2, recycleBackgroundAsset, mapAvailableInUpgradeAsset;
+	public	Texture2D		recycleButtonDungeonOnAsset, recycleButtonDungeonOffAsset, recycleScreenshotDungeonAsset;
+	public	Texture2D		recycleButtonMachineOnAsset, recycleButtonMachineOffAsset, recycleScreenshotMachineAsset;
+	public	Texture2D		recycleButtonLavaOnAsset, recycleButtonLavaOffAsset, recycleScreenshotLavaAsset;
+	public	Texture2D		recycleButtonRuinsOnAsset, recycleButtonRuinsOffAsset, recycleScreenshotRuinsAsset;
+	public	Texture2D		recycleButtonLoadOnAsset, recycleButtonLoadOffAsset;
+	public	MovieTexture	movieTexture_Dungeon, movieTexture_Machine, movieTexture_Lava, movieTexture_Ruins;
 
 	public static void SynchronizedAwake()
 	{

@@ -4,7 +4,7 @@ using System.Collections;
 /// <summary>
 /// Window manager of the in-game screens. Raise* opens a screen and Lower* closes it; a
 /// TAWindowBase component on TAWinPrototypes (which GB keeps through level loads) runs the open
-/// screens once a frame. The screens no file draws (splashes, hints, checkpoint, keep-resolution,
+/// screens once a frame. The screens no file draws (splashes, hints, keep-resolution,
 /// brightness, repeat, winner, game HUD) are kept as their isActive flags.
 /// </summary>
 public class TAWindowBase : MonoBehaviour
@@ -23,6 +23,9 @@ public class TAWindowBase : MonoBehaviour
 	protected static ArrayList screens = new ArrayList();
 	protected static RestartDiedCover restartDied;
 	protected static ResultsFrame resultsFrame;
+	protected static RetraceDiedCover retraceDied;
+	protected static CheckpointText checkpoint;
+	protected static TextureWindow recycleFrame;
 	protected static TextWindow writeAccessAbort;
 
 	public static void SynchronousAwake()
@@ -35,6 +38,9 @@ public class TAWindowBase : MonoBehaviour
 		screens.Clear();
 		restartDied = null;
 		resultsFrame = null;
+		retraceDied = null;
+		checkpoint = null;
+		recycleFrame = null;
 		writeAccessAbort = null;
 		isActiveIntroSplash = isActiveExitSplash = isActiveCheckpoint = isActiveHintsDlg = false;
 		isActiveKeepRes = isActiveAdjustBrightness = isActiveRepeatSplash = isActiveWinnerFrame = false;
@@ -93,6 +99,51 @@ public class TAWindowBase : MonoBehaviour
 		resultsFrame = null;
 	}
 
+	// As the restart cover, but it puts the player back at GB.retracePosition instead of reloading.
+	public static void RaiseRetraceDied(bool died, float fadeToBlackTime)
+	{
+		if (retraceDied != null) return;
+		retraceDied = new RetraceDiedCover(0, 0, Screen.width, Screen.height, "RetraceDiedCover", died, fadeToBlackTime);
+		Raise(retraceDied);
+	}
+
+	public static void LowerRetraceDied()
+	{
+		Lower(retraceDied);
+		retraceDied = null;
+	}
+
+	public static void RaiseCheckpoint()
+	{
+		if (checkpoint != null) return;
+		isActiveCheckpoint = true;
+		checkpoint = new CheckpointText(0, 0, Screen.width, Screen.height, "CheckpointText");
+		Raise(checkpoint);
+	}
+
+	public static void LowerCheckpoint()
+	{
+		Lower(checkpoint);
+		checkpoint = null;
+		isActiveCheckpoint = false;
+	}
+
+	// The 640x480 recycle screen, centred; GB.newRecycle picks the four-world one (with the Ruins).
+	public static void RaiseRecycleFrame()
+	{
+		if (recycleFrame != null) return;
+		int x = (Screen.width - 640) / 2, y = (Screen.height - 480) / 2;
+		if (GB.newRecycle) recycleFrame = new RecycleFrame(x, y, 640, 480, "RecycleFrame", 450);
+		else recycleFrame = new RecycleFrame2(x, y, 640, 480, "RecycleFrame2", 450);
+		Raise(recycleFrame);
+	}
+
+	public static void LowerRecycleFrame()
+	{
+		Lower(recycleFrame);
+		recycleFrame = null;
+	}
+
 	public static void RaiseWriteAccessAbort(string path)
 	{
 		if (writeAccessAbort != null) return;
@@ -108,7 +159,6 @@ public class TAWindowBase : MonoBehaviour
 	public static void RaiseHintsDlg()                   { isActiveHintsDlg = true; }
 	public static void LowerHintsDlg()                   { isActiveHintsDlg = false; }
 	public static void SetHints(int mode)                { hints = mode; }
-	public static void RaiseCheckpoint()                 { isActiveCheckpoint = true; }
 	public static void LowerKeepRes(bool keep)           { isActiveKeepRes = false; }
 	public static void LowerAdjustBrightness(bool keep)  { isActiveAdjustBrightness = false; }
 	public static void RaiseRepeatSplash()               { isActiveRepeatSplash = true; }

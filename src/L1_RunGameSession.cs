@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Drives a play session: the DUNGEON_COMMON and CELL bundles are fetched in that order, then the
-/// cell is set up, then the cell runs every frame.
+/// Drives a play session: the DUNGEON_COMMON and CELL bundles are fetched in that order behind the
+/// loading screen, then the cell is set up, then the math session runs in the cell, then the
+/// spaceport. DoFrame returns 1 when the spaceport is left.
 /// </summary>
 class L1_RunGameSession
 {
@@ -25,8 +26,6 @@ class L1_RunGameSession
 
     public int DoFrame()
     {
-        // Always returns 0, so the caller's play-session step does not advance on this return
-        // value.
         return _DoFrame();
     } // end DoFrame()
 
@@ -40,6 +39,8 @@ class L1_RunGameSession
         gameSession = _gameSession;
         dropBox_Cell = null;
         dropBox_Common = null;
+        LM_InGameGUIManager.Restart();
+        LM_InGameGUIManager.StartLoadingScreen();
     } // end _L1_RunGameSession()
 
     protected int _DoFrame()
@@ -124,6 +125,7 @@ class L1_RunGameSession
             if(finished)
             {
                 state++;
+                LM_InGameGUIManager.StopLoadingScreen();
             } // end if(finished)
         } // end if(state == 0)
 
@@ -131,13 +133,23 @@ class L1_RunGameSession
         if(state == 1)
         {
             cell.DoFrame();
+            if(math == null) math = new L2_Math(ref gameSession);
+            if(math.DoFrame() == 1) state++;
         } // end if(state == 1)
+
+        // STEP 4: THE SPACEPORT, ONCE NO TIMESER IS LEFT */
+        if(state == 2)
+        {
+            if(spaceport == null) spaceport = new L2_Spaceport();
+            if(spaceport.DoFrame() == 1) state++;
+        } // end if(state == 2)
 
         // The character and camera update every frame, including while downloads are in progress.
         LM_Global.scratch.DoFrame();
         LM_Global.camera.DoFrame();
+        LM_InGameGUIManager.DoFrame();
 
-        return 0;
+        return (state == 3) ? 1 : 0;
     } // end _DoFrame()
 
 } // end class L1_RunGameSession

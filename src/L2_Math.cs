@@ -83,6 +83,7 @@ class L2_Math
 
                      if(result == 1)
                      {
+                            LM_InGameGUIManager.StartCheckpointReachedScreen();
                             doTimeser = null;
                             doRetentionPass = new L3_DoRetentionPass(ref gameSession);
                             state++;

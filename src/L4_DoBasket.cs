@@ -128,7 +128,7 @@ class L4_DoBasket {
         timeseeA = 2;
 
         // specific to boss3, which is in a different order
-        if (miniBossIdx == 3) {
+        if (miniBossIdx == 2) {
             timeserB = timeserA = timeser;
             timeseeA = timeseeOrder[basketIdx,0];
             timeseeB = timeseeOrder[basketIdx,1];
@@ -167,9 +167,7 @@ class L4_DoBasket {
         if (idx > 0) {
             for (int i = idx-1; i>=0; --i) {
                 int prevTimeser = gameSession.sessionData.timeserOrder[i];
-                // Here timeserStats is indexed by timeser directly, not by timeser-1 as in
-                // L3_DoTimeser.
-                if (gameSession.sessionData.timeserStats[prevTimeser].skip == false) {
+                if (gameSession.sessionData.timeserStats[prevTimeser-1].skip == false) {
                     timeserLastTimeserThatCanBeRepeated = prevTimeser;
                     missedAllPrevious = false;
                     break;

@@ -152,7 +152,7 @@ public class LM_InGameGUIManager_LoadingScreen {
             }
         }
 
-        if ( mode == 5 )
+        if ( mode == 4 )
         {
             return( 1 );
         }

@@ -4,6 +4,7 @@
 //   AssetBundle                      first line, marks the file as a bundle
 //   Main                             the main object; every path starts with its name
 //   Main/DropBox : SomeDropBox_Mono  a GameObject by path, then the components that it gets
+//                                    (after the first ':' that a space follows; names may hold ':')
 // Loading builds that tree and fills each component's serialized fields (public fields and the
 // [Serializable] classes inside them) with the child of the field's name where there is one,
 // else with a blank object of the field's type. "name[N]" after the components, as in
@@ -65,7 +66,7 @@ namespace UnityEngine
                 List<(Component, Dictionary<string, int>)> filled = new List<(Component, Dictionary<string, int>)>();
                 foreach (string line in lines.Skip(1))
                 {
-                    string[] halves = line.Split(new[] { ':' }, 2);
+                    string[] halves = new System.Text.RegularExpressions.Regex(@":(?=\s)").Split(line, 2);
                     string[] path = halves[0].Trim().Split('/');
                     if (main == null) { main = new GameObject(path[0]); bundle.Add(main); bundle.mainAsset = main; }
                     if (path[0] != main.name) throw new FormatException("bundle path outside " + main.name + ": " + line);

@@ -112,7 +112,7 @@ namespace UnityEngine
         {
             foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
             {
-                Type t = a.GetType(className, false);
+                Type t = a.GetType(className, false) ?? a.GetType("UnityEngine." + className, false);
                 if (t != null && typeof(Component).IsAssignableFrom(t)) return t;
             }
             throw new TypeLoadException("no component class " + className);

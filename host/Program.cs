@@ -1,7 +1,11 @@
 // The start: makes the main camera's GameObject, adds the first MonoBehaviour to it (L0_Kernel
 // unless another is named) and runs the engine stand-in's player loop until Application.Quit or
-// the frame limit. Usage:
+// the frame limit. The old scene scripts sit, as in their scenes, on an object with a GUITexture
+// (the splash image), so the first object gets one. Usage:
 //   dotnet run --project host -- [--frames N] [--input FILE|-] [--data DIR] [--start CLASS]
+//                                [--realtime yes] [--show yes]
+// --realtime runs the frames at the clock's pace (for the server replies); --show prints what
+// OnGUI draws whenever it changes.
 using System;
 using System.IO;
 using UnityEngine;
@@ -12,6 +16,7 @@ static class Program
     {
         int frames = int.MaxValue;
         string start = "L0_Kernel";
+        bool realtime = false;
         for (int i = 0; i + 1 < args.Length; i += 2)
         {
             switch (args[i])
@@ -20,14 +25,22 @@ static class Program
                 case "--input": Input.LoadScript(args[i + 1] == "-" ? Console.In : File.OpenText(args[i + 1])); break;
                 case "--data": Application.dataPath = Path.GetFullPath(args[i + 1]); break;
                 case "--start": start = args[i + 1]; break;
+                case "--realtime": realtime = args[i + 1] == "yes"; break;
+                case "--show": GUI.echo = args[i + 1] == "yes"; break;
                 default: Console.Error.WriteLine("unknown option " + args[i]); return 2;
             }
         }
         Type first = System.Reflection.Assembly.Load("Game").GetType(start, true);
         GameObject cameraObject = new GameObject("Main Camera");
         cameraObject.AddComponent<Camera>();
+        cameraObject.AddComponent<GUITexture>();
         cameraObject.AddComponent(first);
-        while (!Application.isQuitting && PlayerLoop.frameCount < frames) PlayerLoop.RunFrame();
+        System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+        while (!Application.isQuitting && PlayerLoop.frameCount < frames)
+        {
+            PlayerLoop.RunFrame();
+            if (realtime) System.Threading.Thread.Sleep(Math.Max(0, (int)(Time.time * 1000 - clock.ElapsedMilliseconds)));
+        }
         PlayerLoop.Quit();
         Console.WriteLine("ended after " + PlayerLoop.frameCount + " frames" + (Application.isQuitting ? " (Application.Quit)" : ""));
         return 0;

@@ -383,7 +383,8 @@ public class PreSplash_script : MonoBehaviour
 					(uploadState == RegistrationStateMachine_Upload.States.TOOMANY) || 
 					(uploadState == RegistrationStateMachine_Upload.States.NOMATCH) || 
 					(uploadState == RegistrationStateMachine_Upload.States.SUCCESS) || 
-					(uploadState == RegistrationStateMachine_Upload.States.SUCCESS_WITH_DATE)
+					(uploadState == RegistrationStateMachine_Upload.States.SUCCESS_WITH_DATE) || 
+					(uploadState == RegistrationStateMachine_Upload.States.SUCCESS_WITH_ACCESS_LEVEL)
 				)
 			{
 				Debug.Log("re-registration result: " + uploadState.ToString());
@@ -442,7 +443,8 @@ public class PreSplash_script : MonoBehaviour
 					(uploadState == RegistrationStateMachine_Upload.States.TOOMANY) || 
 					(uploadState == RegistrationStateMachine_Upload.States.NOMATCH) || 
 					(uploadState == RegistrationStateMachine_Upload.States.SUCCESS) || 
-					(uploadState == RegistrationStateMachine_Upload.States.SUCCESS_WITH_DATE)
+					(uploadState == RegistrationStateMachine_Upload.States.SUCCESS_WITH_DATE) || 
+					(uploadState == RegistrationStateMachine_Upload.States.SUCCESS_WITH_ACCESS_LEVEL)
 				)
 			{
 				Debug.Log("re-registration result: " + uploadState.ToString());

@@ -36,7 +36,7 @@ public class RegistrationStateMachine_IP
 
     if (state == States.SEND)
     {
-      String oneUrl = "http://www.registration-server.example/Online/OnlineGIO.php?GAction=ReturnIP&" + GetRandomGETVars();
+      String oneUrl = System.Environment.GetEnvironmentVariable("TA_REGISTRATION_SERVER") + "/Online/OnlineGIO.php?GAction=ReturnIP&" + GetRandomGETVars();
       www = new WWW(oneUrl);
       state = States.LISTENING;
       startTime = Time.time;

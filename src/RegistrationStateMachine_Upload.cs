@@ -91,7 +91,7 @@ public class RegistrationStateMachine_Upload
     // send to the server
     else if (state == States.SEND)
     {
-      String oneUrl = "http://www.registration-server.example/Online/OnlineGIO.php?GAction=RequestRegistration&oID=" + orderID + "&email=" + WWW.EscapeURL(emailAddress) + "&" + GetRandomGETVars();
+      String oneUrl = System.Environment.GetEnvironmentVariable("TA_REGISTRATION_SERVER") + "/Online/OnlineGIO.php?GAction=RequestRegistration&oID=" + orderID + "&email=" + WWW.EscapeURL(emailAddress) + "&" + GetRandomGETVars();
       www = new WWW(oneUrl);
       state = States.LISTENING;
       startTime = Time.time;

@@ -40,7 +40,7 @@ public class StateMachine_GetAccessLevel
 		
 		if (state == StateMachine_GetAccessLevel.States.SEND)
 		{
-	        string url = "http://www.dorverix.com/Online/OnlineGIO.php?GAction=RequestGameAccessLevel" +
+	        string url = System.Environment.GetEnvironmentVariable("TA_REGISTRATION_SERVER") + "/Online/OnlineGIO.php?GAction=RequestGameAccessLevel" +
 	                           "&oID=" + WWW.EscapeURL(orderID) +
 	                           "&email=" + WWW.EscapeURL(emailAddress) +
 	                           "&" + GetRandomGETVars();

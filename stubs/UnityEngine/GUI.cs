@@ -1,5 +1,9 @@
 // Stand-in for the Unity engine's immediate-mode GUI and legacy GUI elements: nothing is drawn;
-// buttons answer the mouse and text fields take the typed characters from Input.
+// buttons answer the mouse and text fields take the typed characters from Input. With echo set
+// (the start's --show), each frame whose labels, fields and buttons differ from the last frame's
+// is printed: "[frame N] label | {field} | [button]".
+using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 
 namespace UnityEngine
@@ -35,13 +39,25 @@ namespace UnityEngine
     public static class GUI
     {
         public static GUISkin skin { get; set; } = new GUISkin();
+        public static bool echo;
+        static List<string> drawn = new List<string>(), shown = new List<string>();
 
-        public static void Label(Rect position, string text, GUIStyle style) { }
-        public static void Box(Rect position, string text, GUIStyle style) { }
+        static void Drawn(string text) { if (echo) drawn.Add(text.Replace("\n", " / ")); }
+
+        internal static void EndFrame()
+        {
+            if (!drawn.SequenceEqual(shown)) System.Console.WriteLine("[frame " + PlayerLoop.frameCount + "] " + string.Join(" | ", drawn));
+            shown = drawn;
+            drawn = new List<string>();
+        }
+
+        public static void Label(Rect position, string text, GUIStyle style) { Drawn(text); }
+        public static void Box(Rect position, string text, GUIStyle style) { Drawn(text); }
 
         // True when the left button went down this frame over the button (GUI y runs down from the top).
         public static bool Button(Rect position, string text, GUIStyle style)
         {
+            Drawn("[" + text + "]");
             if (!Input.GetMouseButtonDown(0)) return false;
             Vector3 m = Input.mousePosition;
             return position.Contains(new Vector3(m.x, Screen.height - m.y, 0f));
@@ -56,6 +72,7 @@ namespace UnityEngine
                 if (c == '\b') { if (sb.Length > 0) sb.Length--; }
                 else if (c != '\n' && c != '\r') sb.Append(c);
             }
+            Drawn("{" + sb + "}");
             return sb.ToString();
         }
     }

@@ -48,6 +48,9 @@ namespace UnityEngine
         {
             Component c = (Component)Activator.CreateInstance(componentType, true);
             c.attachedTo = this;
+            // As Unity's serializer does, a component's public GUIStyle fields start with styles of their own.
+            foreach (System.Reflection.FieldInfo f in componentType.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public))
+                if (f.FieldType == typeof(GUIStyle) && f.GetValue(c) == null) f.SetValue(c, new GUIStyle());
             components.Add(c);
             PlayerLoop.Added(c);
             return c;

@@ -46,6 +46,7 @@ namespace UnityEngine
             foreach (Component c in Live()) Call(c, "LateUpdate");
             foreach (Component c in Live()) if (c.attachedTo.GetComponent<Camera>() != null) Call(c, "OnPostRender");
             foreach (Component c in Live()) Call(c, "OnGUI");
+            GUI.EndFrame();
             StepCoroutines(true);
             DestroyDue();
         }

@@ -1,25 +1,24 @@
 using UnityEngine;
 using System;
 
-/// <summary>
-/// Answers given to one fact pair in a saved game. In the fixed-width game string it takes 3
-/// characters: attempts, successes and completed, one digit each.
-/// </summary>
-public class GameFileFactPair
-{
+//*******************************************************************
+// One fact pair (timeser x timesee) of a saved game: how often it was tried,
+// how often it was answered right, and whether it is completed (0 or 1).
+// The fixed-width form is 3 characters, one per field, each the character
+// '0' + value (the way L1_GameSession_Codec reads it back).
+//*******************************************************************
+public class GameFileFactPair {
 	public int attempts;
 	public int successes;
 	public int completed;
 
-	public string EncodeToString()
-	{
-		return Math.Min(attempts, 9).ToString("0") + Math.Min(successes, 9).ToString("0") + Math.Min(completed, 9).ToString("0");
+	public string EncodeToString() {
+		return "" + (char)('0' + attempts) + (char)('0' + successes) + (char)('0' + completed);
 	}
 
-	public void DecodeFromString(string s)
-	{
-		attempts = Convert.ToInt32(s.Substring(0, 1));
-		successes = Convert.ToInt32(s.Substring(1, 1));
-		completed = Convert.ToInt32(s.Substring(2, 1));
+	public void DecodeFromString(string s) {
+		attempts = s[0] - '0';
+		successes = s[1] - '0';
+		completed = s[2] - '0';
 	}
 }

@@ -42,7 +42,8 @@ static class Program
             if (realtime) System.Threading.Thread.Sleep(Math.Max(0, (int)(Time.time * 1000 - clock.ElapsedMilliseconds)));
         }
         PlayerLoop.Quit();
-        Console.WriteLine("ended after " + PlayerLoop.frameCount + " frames" + (Application.isQuitting ? " (Application.Quit)" : ""));
+        Console.WriteLine("ended after " + PlayerLoop.frameCount + " frames" + (Application.isQuitting ? " (Application.Quit)" : "")
+            + (Application.loadedLevelName != "" ? ", level " + Application.loadedLevelName + " loaded" : ""));
         return 0;
     }
 }

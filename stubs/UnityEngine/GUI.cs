@@ -42,11 +42,14 @@ namespace UnityEngine
         public static bool echo;
         static List<string> drawn = new List<string>(), shown = new List<string>();
 
-        static void Drawn(string text) { if (echo) drawn.Add(text.Replace("\n", " / ")); }
+        /// <summary>What OnGUI drew in the last frame, in the form echo prints.</summary>
+        public static string lastFrame { get { return string.Join(" | ", shown); } }
+
+        static void Drawn(string text) { drawn.Add(text.Replace("\n", " / ")); }
 
         internal static void EndFrame()
         {
-            if (!drawn.SequenceEqual(shown)) System.Console.WriteLine("[frame " + PlayerLoop.frameCount + "] " + string.Join(" | ", drawn));
+            if (echo && !drawn.SequenceEqual(shown)) System.Console.WriteLine("[frame " + PlayerLoop.frameCount + "] " + string.Join(" | ", drawn));
             shown = drawn;
             drawn = new List<string>();
         }
@@ -58,16 +61,25 @@ namespace UnityEngine
         public static bool Button(Rect position, string text, GUIStyle style)
         {
             Drawn("[" + text + "]");
+            return Clicked(position);
+        }
+
+        static bool Clicked(Rect position)
+        {
             if (!Input.GetMouseButtonDown(0)) return false;
             Vector3 m = Input.mousePosition;
             return position.Contains(new Vector3(m.x, Screen.height - m.y, 0f));
         }
 
+        // The field clicked last has the keyboard; until one is clicked, every field takes the keys.
+        internal static Rect? focused;
+
         // The text with this frame's typed characters applied: backspace deletes, returns are ignored.
         public static string TextField(Rect position, string text, GUIStyle style)
         {
+            if (Clicked(position)) focused = position;
             StringBuilder sb = new StringBuilder(text ?? "");
-            foreach (char c in Input.inputString)
+            if (focused == null || focused.Value.Equals(position)) foreach (char c in Input.inputString)
             {
                 if (c == '\b') { if (sb.Length > 0) sb.Length--; }
                 else if (c != '\n' && c != '\r') sb.Append(c);

@@ -30,6 +30,7 @@ namespace UnityEngine
             Time.time = 0f;
             Application.quitRequested = false;
             Application.loadedLevelName = "";
+            GUI.focused = null;
         }
 
         /// <summary>Runs one frame of the loop.</summary>

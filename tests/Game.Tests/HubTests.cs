@@ -4,9 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // The older game's hub: GB with its window manager, shell, score keeping and options, run on
-// the engine stand-in in a scene made as GB's scene would hold it. The player loop is one per
-// process, so these tests run one at a time with the others of that collection.
-[Collection("PlayerLoop")]
+// the engine stand-in in a scene made as GB's scene would hold it.
 public class HubTests
 {
 	// GB's scene: the game brain (the shell lives under it, so it outlasts level loads), the

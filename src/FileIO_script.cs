@@ -81,7 +81,7 @@ public class FileIO_script : MonoBehaviour {
 		} else {
 			try {
 				StreamReader reader = File.OpenText( filename );
-				str=reader.ReadLine();
+				str=reader.ReadLine() ?? "";
 				reader.Close();
 			} catch {
 				//GET FAILED!

@@ -1,12 +1,13 @@
 /* Stands in for the AGG native plug-in (FileIO_script.cs GETURL): AGG_URLDownloadToFile fetches an
    http:// URL with a plain HTTP/1.0 GET and writes the body to a file. 0 on success, non-zero on
    failure (bad URL, no connection, a status other than 2xx, the file not written). The setting
-   TA_GAME_SERVER (http://host:port, as for L1_GameSession) points the game's server URLs at this
-   machine: when it is set, the URL's path and query are asked of that server instead. */
+   TA_HOSTS ("name=address[:port];...", e.g. www.dorverix.example=127.0.0.1:8040), as for the engine
+   stand-in's WWW, points the hosts it names at this machine; other URLs are asked as written. */
 #include <netdb.h>
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
+#include <strings.h>
 #include <sys/socket.h>
 #include <sys/time.h>
 #include <unistd.h>
@@ -31,16 +32,29 @@ static int split(const char *url, char *host, size_t hn, char *port, const char 
     return 0;
 }
 
+/* Replaces host and port by the address that TA_HOSTS gives the host, if any. */
+static int map_host(char *host, size_t hn, char *port)
+{
+    const char *m = getenv("TA_HOSTS"), *rest;
+    size_t len = strlen(host);
+    while (m && *m) {
+        const char *end = m + strcspn(m, ";"), *eq = memchr(m, '=', end - m);
+        if (eq && (size_t)(eq - m) == len && !strncasecmp(m, host, len)) {
+            char url[300];
+            if (end - eq > 256) return -1;
+            snprintf(url, sizeof url, "http://%.*s", (int)(end - eq - 1), eq + 1);
+            return split(url, host, hn, port, &rest) || *rest ? -1 : 0;
+        }
+        m = *end ? end + 1 : end;
+    }
+    return 0;
+}
+
 int AGG_URLDownloadToFile(const char *url, const char *filename)
 {
-    char host[256], port[8], shost[256], sport[8];
-    const char *path, *spath, *server = getenv("TA_GAME_SERVER");
-    if (!url || !filename || split(url, host, sizeof host, port, &path)) return 1;
-    if (server && *server) {
-        if (split(server, shost, sizeof shost, sport, &spath)) return 1;
-        strcpy(host, shost);
-        strcpy(port, sport);
-    }
+    char host[256], port[8];
+    const char *path;
+    if (!url || !filename || split(url, host, sizeof host, port, &path) || map_host(host, sizeof host, port)) return 1;
 
     struct addrinfo hints = {0}, *ai;
     hints.ai_socktype = SOCK_STREAM;

@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine's WWW and WWWForm: file:// URLs are read from disk at once,
 // http(s):// URLs are fetched with HttpClient on a background task (POST, multipart, with a form).
+// The setting TA_HOSTS ("name=address[:port];...", e.g. www.dorverix.example=127.0.0.1:8040) points
+// the hosts it names at this machine's stand-in servers; other URLs go out as written.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -48,7 +50,24 @@ namespace UnityEngine
         {
             this.url = url;
             if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) request = Task.FromResult(ReadFile(url));
-            else request = Fetch(url, form, cancel.Token);
+            else request = Fetch(MapHost(url), form, cancel.Token);
+        }
+
+        // The URL with its host replaced by the address TA_HOSTS gives that host, if any.
+        static string MapHost(string address)
+        {
+            int start = address.IndexOf("://", StringComparison.Ordinal) + 3;
+            if (start < 3) return address;
+            int end = address.IndexOfAny(new[] { '/', '?', '#' }, start);
+            if (end < 0) end = address.Length;
+            string host = address.Substring(start, end - start).Split(':')[0];
+            foreach (string entry in (Environment.GetEnvironmentVariable("TA_HOSTS") ?? "").Split(';'))
+            {
+                int eq = entry.IndexOf('=');
+                if (eq > 0 && string.Equals(entry.Substring(0, eq), host, StringComparison.OrdinalIgnoreCase))
+                    return address.Substring(0, start) + entry.Substring(eq + 1) + address.Substring(end);
+            }
+            return address;
         }
 
         public string url { get; private set; }

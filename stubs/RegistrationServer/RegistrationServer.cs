@@ -9,7 +9,7 @@
 // It listens on 127.0.0.1 only and prints each request with its answer.
 //
 // dotnet run --project stubs/RegistrationServer -- [port (8041)]
-// The game reaches it with TA_REGISTRATION_SERVER=http://127.0.0.1:8041.
+// The game reaches it with TA_HOSTS="www.registration-server.example=127.0.0.1:8041;www.dorverix.com=127.0.0.1:8041".
 using System;
 using System.Net;
 using System.Text;

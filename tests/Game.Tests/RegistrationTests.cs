@@ -37,7 +37,7 @@ public class RegistrationTests : IDisposable
 
     public void Dispose()
     {
-        Environment.SetEnvironmentVariable("TA_REGISTRATION_SERVER", null);
+        Environment.SetEnvironmentVariable("TA_HOSTS", null);
         server?.Dispose();
         Directory.Delete(root, true);
     }
@@ -49,7 +49,8 @@ public class RegistrationTests : IDisposable
         int port = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
         server = new RegistrationServer(port);
-        Environment.SetEnvironmentVariable("TA_REGISTRATION_SERVER", server.url);
+        string address = "127.0.0.1:" + port;
+        Environment.SetEnvironmentVariable("TA_HOSTS", "www.registration-server.example=" + address + ";www.dorverix.com=" + address);
     }
 
     static void Click(int x, int y)

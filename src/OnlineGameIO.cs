@@ -1,18 +1,17 @@
 using UnityEngine;
+using System;
 
-/// <summary>
-/// Holds the reply of an online request (GB.UploadOnlineRequest): the text, or the error, and
-/// ready once either has come.
-/// </summary>
-public class OnlineGameIO
-{
+//*******************************************************************
+// Holds the reply of an online request (GB.UploadOnlineRequest):
+// the server's text, or the error, and ready once either has come.
+//*******************************************************************
+public class OnlineGameIO {
 	public bool ready;
 	public string error;
 	public string data;
 
-	public void RawDataFromServer(string text)
-	{
-		data = text;
+	public void RawDataFromServer(string raw) {
+		data = raw;
 		ready = true;
 	}
 }

@@ -18,6 +18,8 @@ public class AudioUtils_script : MonoBehaviour
 		public bool atCamera;
 	}
 
+	public AudioClip[] numbers;		// the voiced numbers, by value (on the pickups)
+
 	protected static ArrayList pending = new ArrayList();
 	protected static AudioUtils_script player;
 
@@ -55,6 +57,12 @@ public class AudioUtils_script : MonoBehaviour
 	{
 		PlayDelayedAtPoint(clip, atTime, volume, Vector3.zero);
 		((DelayedSound)pending[pending.Count - 1]).atCamera = true;
+	}
+
+	// Voices a number (a pickup's running multiple) where this object is.
+	public void PlayNumber(int number)
+	{
+		AudioSource.PlayClipAtPoint(numbers[number], transform.position);
 	}
 
 	public void Update()

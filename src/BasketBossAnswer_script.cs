@@ -11,6 +11,7 @@ public class BasketBossAnswer_script
 /// </summary>
 public class BasketBossAnswer
 {
+	public enum RetCodes { NONE, CORRECT, WRONG, CORRECT_SHUT, INCORRECT_SHUT, CORRECT_SHOW };
 	public bool finalBoss;
 	
 	protected int timeser;

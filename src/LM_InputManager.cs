@@ -61,6 +61,17 @@ internal class LM_InputManager
 		return Input.GetKey(name.ToLower());
 	}
 
+	// Whether a key went down this frame, by the engine's key name ("1", "[1]", "backspace").
+	public static bool GetKeyDown(string name)
+	{
+		return Input.GetKeyDown(name);
+	}
+
+	public static bool GetMouseButtonDown(int button)
+	{
+		return Input.GetMouseButtonDown(button);
+	}
+
 	public static bool GetKey(KeysEnum key)
 	{
 		return key == KeysEnum.GEINPUT_LSHIFT && leftShift;

@@ -13,6 +13,7 @@ public class ScoreControl_script : MonoBehaviour
 {
 	public static bool won;
 	public static int[] gotRight = new int[12];
+	public static AudioSource s_audio;		// plays the battles' right and wrong sounds
 
 	protected const int maxLives = 3;
 
@@ -33,6 +34,12 @@ public class ScoreControl_script : MonoBehaviour
 		won = false;
 		gotRight = new int[12];
 		battle = Battle.NONE;
+		if (s_audio == null)
+		{
+			GameObject obj = new GameObject("ScoreControlAudio");
+			DontDestroyOnLoad(obj);
+			s_audio = (AudioSource)obj.AddComponent(typeof(AudioSource));
+		}
 		inFact = false;
 		Healed();
 	}

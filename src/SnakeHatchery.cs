@@ -192,8 +192,8 @@ public class SnakeHatchery {
 				temp = (GameObject)Object.Instantiate(snakeGameObjects[2]);
 				snakeOrientation = 2;
 			} // if left
-			// snakeLocatorIdx stays -1 from construction and is never changed in this class, so
-			// these checks never match and every snake gets 1.75.
+			// The size overrides below read this snake's locator index.
+			snakeLocatorIdx = locIdx;
 			snakeScale = 1.75f;
 			if (LevelControl_script.currentBasket == 1 ) {
 				if (battleIdx==0) {

@@ -16,6 +16,13 @@ public class SoundAssets_Common_script : MonoBehaviour
 	public	AudioClip		resultsPractice1;
 	public	AudioClip		keepPracticing1;
 	public	AudioClip		mediaApplause;
+	public	AudioClip		pickup2;
+	public	AudioClip		enoughPickups;
+	public	AudioClip		ballSwoosh;
+	public	AudioClip		cursorPing;
+	public	AudioClip		hit1;
+	public	AudioClip		correctMiniFinal;
+	public	AudioClip		wrong2;
 	
 	public void Awake()
 	{

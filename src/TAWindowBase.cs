@@ -113,5 +113,6 @@ public class TAWindowBase : MonoBehaviour
 	public static void LowerAdjustBrightness(bool keep)  { isActiveAdjustBrightness = false; }
 	public static void RaiseRepeatSplash()               { isActiveRepeatSplash = true; }
 	public static void RaiseWinnerFrame()                { isActiveWinnerFrame = true; }
+	public static void RaiseGameHUD(int hud)             { isActiveGameHUD[hud] = true; }
 	public static void LowerGameHUD(int hud)             { isActiveGameHUD[hud] = false; }
 }

@@ -30,6 +30,7 @@ namespace UnityEngine
             Time.time = 0f;
             Application.quitRequested = false;
             Application.loadedLevelName = "";
+            GUI.focused = null;
         }
 
         /// <summary>Runs one frame of the loop.</summary>
@@ -46,6 +47,7 @@ namespace UnityEngine
             foreach (Component c in Live()) Call(c, "LateUpdate");
             foreach (Component c in Live()) if (c.attachedTo.GetComponent<Camera>() != null) Call(c, "OnPostRender");
             foreach (Component c in Live()) Call(c, "OnGUI");
+            GUI.EndFrame();
             StepCoroutines(true);
             DestroyDue();
         }
@@ -112,7 +114,7 @@ namespace UnityEngine
         {
             foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
             {
-                Type t = a.GetType(className, false);
+                Type t = a.GetType(className, false) ?? a.GetType("UnityEngine." + className, false);
                 if (t != null && typeof(Component).IsAssignableFrom(t)) return t;
             }
             throw new TypeLoadException("no component class " + className);

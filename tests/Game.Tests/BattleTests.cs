@@ -1,0 +1,231 @@
+using System;
+using System.Collections;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The battles and pickups, driven once a frame through their own DoFrame as the level scripts
+// drive them, on a game in play (a new home game: its timeser and timesees come from FileIO).
+[Collection("Engine")]
+public class BattleTests
+{
+	// Calls a DoFrame from Update each frame, as a level does; a battle's until it reports 1 (done).
+	public class Driver : MonoBehaviour
+	{
+		public Func<int> step;
+		public bool untilDone;
+		public int result;
+		void Update() { if (!untilDone || result != 1) result = step(); }
+	}
+
+	static void StartGame()
+	{
+		PlayerLoop.Reset();
+		Input.Reset();
+		PlayerLoop.ThrowErrors = true;
+		Application.dataPath = Path.Combine(Path.GetTempPath(), "battle-" + Guid.NewGuid().ToString("N"), "Data");
+		Directory.CreateDirectory(Application.dataPath);
+		Screen.SetResolution(1280, 800, false);
+		GB.online = false;
+		GB.gameVersion = GB.GameVersionEnum.FULL;
+		new GameObject("Main Camera").AddComponent<Camera>();
+		UnityEngine.Object.DontDestroyOnLoad(new GameObject("TAWinPrototypes"));
+		ShellWindows_script assets = new GameObject("ShellWindows").AddComponent<ShellWindows_script>();
+		assets.solidColorBlackAsset = new Texture2D(4, 4);
+		new GameObject("CommonSounds").AddComponent<SndC>();
+		new GameObject("RuinsSounds").AddComponent<SndR>();
+		GB.scratchWrapper = new GameObject("ScratchWrapper");
+		GB.scratchWrapper.AddComponent<CapsuleCollider>();
+		LevelControl_script.currentBasket = 1;
+		GameHUD_Pickups.numPickedUp = GameHUD_Pickups.numThrown = 0;
+
+		TAWindowBase.SynchronousAwake();
+		FileIO_script.SynchronousAwake();
+		ScoreControl_script.SynchronousAwake();
+		ShellWindows_script.SynchronizedAwake();
+		FileIO_script.SaveNewHomeGame(0, "Ann");
+		FileIO_script.LoadHomeGame(0);
+	}
+
+	static Driver Drive(Func<int> step, bool untilDone)
+	{
+		Driver d = new GameObject("Driver").AddComponent<Driver>();
+		d.step = step;
+		d.untilDone = untilDone;
+		return d;
+	}
+
+	static void RunFrames(int n)
+	{
+		for (int i = 0; i < n; i++) PlayerLoop.RunFrame();
+	}
+
+	static void Type(int number)
+	{
+		foreach (char c in number.ToString())
+		{
+			Input.QueueEvent("key " + c);
+			PlayerLoop.RunFrame();
+		}
+	}
+
+	static GameObject Part(GameObject parent, string name, params Type[] components)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		foreach (Type t in components) go.AddComponent(t);
+		return go;
+	}
+
+	static GameObject CardTemplate()
+	{
+		GameObject card = new GameObject("HorizontalBattleCardRoot");
+		foreach (string name in new[] { "Timesee1 (top)", "Timesee2 (top)", "Timeser1 (bottom)", "Timeser2 (bottom)",
+			"Answer1", "Answer2", "Answer3", "Times Symbol", "Equals Symbol" })
+			Part(card, name, typeof(MeshRenderer));
+		return card;
+	}
+
+	static GameObject NumberBillboard()
+	{
+		GameObject billboard = new GameObject("NumberBillboard");
+		foreach (string name in new[] { "Digit1", "Digit2", "Digit3" }) Part(billboard, name, typeof(MeshRenderer));
+		return billboard;
+	}
+
+	static GameObject PickupTemplate(string name)
+	{
+		GameObject pickup = new GameObject(name);
+		pickup.AddComponent<SphereCollider>();
+		pickup.AddComponent<Rigidbody>();
+		pickup.AddComponent<AudioSource>();
+		pickup.AddComponent<AudioUtils_script>().numbers = new AudioClip[145];
+		return pickup;
+	}
+
+	// The Ruins A mini boss: its shield in front of the way on, which right answers open.
+	static MiniBoss MiniBossA(out GameObject shield, out GameObject barrier)
+	{
+		shield = new GameObject("ShieldA");
+		GameObject end = new GameObject("ShieldEndA");
+		end.transform.position = new Vector3(0, 6, 10);
+		barrier = new GameObject("MinibossABarrier");
+		MiniBoss boss = new MiniBoss();
+		boss.battleIdx = 0;
+		boss.shield = shield;
+		boss.shieldStart = new GameObject("ShieldStartA");
+		boss.shieldEnd = end;
+		boss.horizontalBattleCardRoot = CardTemplate();
+		boss.barrier = barrier;
+		boss.shieldStart.transform.position = shield.transform.position = new Vector3(0, 0, 10);
+		return boss;
+	}
+
+	[Fact]
+	public void MiniBossBattleIsWonByThreeRightAnswers()
+	{
+		StartGame();
+		GameObject shield, barrier;
+		MiniBoss boss = MiniBossA(out shield, out barrier);
+		Driver d = Drive(boss.DoFrame, true);
+		int timeser = LevelControl_script.GetTimeser(), timesee = LevelControl_script.GetTimesee(0);
+
+		RunFrames(3);
+		boss.horizontalBattleCardRoot.active = false;		// the template; its copy is the card
+		GameObject card = GameObject.Find("HorizontalBattleCardRoot");
+		Vector2 cell = card.transform.Find("Timeser1 (bottom)").renderer.material.mainTextureOffset;
+		Assert.Equal((timeser % 10 == 0 ? 9 : timeser % 10 - 1) / 12f, cell.x, 3);	// the fact is on the card
+		for (int i = 0; i < 3; i++)
+		{
+			Type(timeser * timesee);
+			RunFrames(120);		// green for a second, the shield opens a step, the next card
+		}
+		Assert.Equal(1, d.result);
+		Assert.Equal(6f, shield.transform.position.y, 3);
+		Assert.False(barrier.active);
+	}
+
+	[Fact]
+	public void MiniBossBattleIsLostByRunningOutOfTime()
+	{
+		StartGame();
+		GameObject shield, barrier;
+		Driver d = Drive(MiniBossA(out shield, out barrier).DoFrame, true);
+		int product = LevelControl_script.GetTimeser() * LevelControl_script.GetTimesee(0);
+		float answerTime = FileIO_script.GetBaseAnswerTime() * product.ToString().Length;
+
+		RunFrames((int)(answerTime / Time.frameStep) + 5);		// one fact timed out: a life gone
+		Assert.Null(GameObject.Find("RestartDiedCover"));
+		RunFrames(2 * (int)(answerTime / Time.frameStep) + 10);	// two more: the last life
+		Assert.NotNull(GameObject.Find("RestartDiedCover"));
+		Assert.Equal(0, d.result);
+		Assert.Equal(0f, shield.transform.position.y, 3);
+		Assert.True(barrier.active);
+	}
+
+	[Fact]
+	public void BerryIsPickedUpThenThrownAtTheHatchedSnakeThroughTheReticle()
+	{
+		StartGame();
+		GameObject template = PickupTemplate("BerryPrefab");
+		Part(Part(template, "Berry", typeof(Animation), typeof(AudioSource)), "Root", typeof(MeshRenderer));
+		GameObject[] shadowColliders = { new GameObject("c0"), new GameObject("c1"), new GameObject("c2") };
+		foreach (GameObject c in shadowColliders) c.AddComponent<MeshCollider>();
+		GameObject billboard = NumberBillboard();
+		Berry berry = new Berry(template, new ArrayList(), 3, billboard, shadowColliders);
+		Driver d = Drive(berry.DoFrame, false);
+
+		berry.Launch(new Vector3(0, 1, 0), Vector3.forward);	// launched where the player stands
+		RunFrames(1);
+		Assert.Equal(1, GameHUD_Pickups.numPickedUp);
+		billboard.active = false;
+		GameObject floater = GameObject.Find("NumberBillboard");
+		Assert.Equal(2f / 12f, floater.transform.Find("Digit1").renderer.material.mainTextureOffset.x, 3);	// "3" floats up
+		RunFrames(10);
+
+		// One snake (timeser 1) hatches on a floor locator 10 units ahead, where the camera aims.
+		GameObject[] prefabs = new GameObject[3];
+		for (int i = 0; i < 3; i++) { prefabs[i] = new GameObject("Snake" + i); prefabs[i].AddComponent<Animation>(); }
+		GameObject[] locators = new GameObject[9];
+		for (int i = 0; i < 9; i++) { locators[i] = new GameObject("SnakeLocator" + i); locators[i].transform.position = new Vector3(3 * i, 1, 10); }
+		SnakeHatchery hatchery = new SnakeHatchery(prefabs, locators, 0);
+		hatchery.snakeTex = new Material[3];
+		hatchery.timeser = 1;
+		hatchery.GenerateSnakes();
+		foreach (GameObject prefab in prefabs) prefab.active = false;
+		hatchery.Hatch();
+		Assert.NotNull(GameObject.Find("Snake0"));
+		FactTiles tiles = new FactTiles(1, new Texture2D(4, 4), Part(new GameObject("Card"), "Tile", typeof(MeshRenderer)), locators[8].transform, Vector3.right);
+		Driver snakes = Drive(hatchery.DoFrame, true);
+		RunFrames(5);
+		Assert.True(hatchery.IsSnakeTargetable());
+		Camera.main.transform.rotation = Quaternion.Euler(0, 40, 0);
+		Assert.False(hatchery.IsSnakeTargetable());
+		Camera.main.transform.rotation = Quaternion.identity;
+
+		berry.Throw(hatchery, tiles);
+		RunFrames(60);		// along the curve; the snake is hit and dies
+		Assert.Equal(1, snakes.result);
+		Assert.Equal(1, GameHUD_Pickups.numThrown);
+		Assert.Null(GameObject.Find("Snake0"));
+	}
+
+	[Fact]
+	public void SphereIsLaunchedAndPickedUp()
+	{
+		StartGame();
+		GameObject boss = new GameObject("MetalEye");
+		boss.AddComponent<SphereCollider>();
+		GB.scratchWrapper.transform.position = new Vector3(0, 0.5f, 0);
+		GameObject billboard = NumberBillboard();
+		CollectableSphere sphere = new CollectableSphere(PickupTemplate("collect0"), 4, billboard, Vector3.up);
+		Driver d = Drive(sphere.DoFrame, false);
+		Assert.Equal(3, d.step());		// ready to launch
+
+		sphere.LaunchSphere(boss.transform);		// it starts 2 up from the boss, at the player
+		RunFrames(1);
+		Assert.Equal(1, GameHUD_Pickups.numPickedUp);
+		billboard.active = false;
+		Assert.Equal(3f / 12f, GameObject.Find("NumberBillboard").transform.Find("Digit1").renderer.material.mainTextureOffset.x, 3);	// "4"
+	}
+}

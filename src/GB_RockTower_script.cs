@@ -369,6 +369,7 @@ public class GB_RockTower_script : MonoBehaviour {
         // mini boss
         ////////////////////////////////////////////////////////////////
         
+        s_miniBoss = miniBoss;
         bool startBasket = miniBoss.Update();
         
         if (scratchCanUnlockIdx == 0)

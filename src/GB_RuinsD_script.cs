@@ -816,7 +816,7 @@ public class GB_RuinsD_script : MonoBehaviour
 				boldCoconutRun = null;
 				if( LevelControl_script.currentBasket == 4 )
 				{
-					gazeboBArea.SetActiveRecursively(true);
+					gazeboCArea.SetActiveRecursively(true);
 					boldCoconutRun = new BoldCoconutRun(2, coconuts, boulders, hallLocsC, boulderHallLocsC);
 				}
 				boldCoconutRun.flash = flash;

@@ -95,6 +95,14 @@ public class GB_XCell_script : MonoBehaviour {
 	
 	protected static BlockCollision_Cell_script prevColliderScript = null;
 	
+	public void Awake() {
+		if (!GB.isInitialized) {
+			Explorer_script.Load("XCell");
+			return;
+		}
+		SynchronousAwake();
+	}
+	
 	//
 	// SynchronousAwake
 	//

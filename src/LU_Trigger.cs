@@ -179,5 +179,5 @@ public partial class LU_Trigger
 
 
 	// variables
-	protected Bounds bounds;
+	public Bounds bounds;
 }

@@ -130,6 +130,11 @@ public class PortalControl_script : MonoBehaviour {
 				float val = Mathf.Sin(Mathf.PI * 2.0f * cycle) * 0.1f; // Amplitude is 0.1f
 				portalTop.transform.position = end.position - new Vector3(0.0f, val, 0.0f);
 				portalTop.transform.Rotate(rotationVector * Time.deltaTime);
+				
+				if (trig != null) {
+					if (trig.IsPointInTrigger(GB.scratchWrapper.transform.position + Vector3.up))
+						Close();
+				}
 			}
 		} else {
 			if (mode == 4) { // Done closing
@@ -139,11 +144,6 @@ public class PortalControl_script : MonoBehaviour {
 				float val = Mathf.Sin(Mathf.PI * 2.0f * cycle) * 0.1f; // Amplitude is 0.1f
 				portalTop.transform.position = end.position - new Vector3(0.0f, val, 0.0f);
 				portalTop.transform.Rotate(rotationVector * Time.deltaTime);
-				
-				if (trig != null) {
-					if (trig.IsPointInTrigger(GB.scratchWrapper.transform.position + Vector3.up))
-						Close();
-				}
 			} else if (mode == 1) { // Closing top up
 				float progress = (Time.time - startTime);
 				audio.volume = 1.0f - progress;

@@ -288,7 +288,13 @@ public class WalkScratch_script : MonoBehaviour
 			timeToPlayOuchSound = -1f;
 		}
 		
-		
+		ManageScratchSounds();
+	}
+	
+	public void Awake()
+	{
+		scratchForUnity = transform.FindChild("Scratch").gameObject;
+		AwakeAnimationStates();
 	}
 	
     public void AwakeAnimationStates()

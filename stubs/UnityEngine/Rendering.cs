@@ -49,6 +49,7 @@ namespace UnityEngine
 
         Material() : this(DiffuseSource) { }     // for the asset loader
         public Material(string contents) { shader = Shader.FromSource(contents); }
+        public Material(Shader shader) { this.shader = shader; }
 
         internal Material(Material source)
         {

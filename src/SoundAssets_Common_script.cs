@@ -23,6 +23,8 @@ public class SoundAssets_Common_script : MonoBehaviour
 	public	AudioClip		hit1;
 	public	AudioClip		correctMiniFinal;
 	public	AudioClip		wrong2;
+	public	AudioClip		countdown;
+	public	AudioClip		countdownEnd;
 	
 	public void Awake()
 	{

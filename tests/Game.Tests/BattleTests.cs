@@ -13,9 +13,19 @@ public class BattleTests
 	public class Driver : MonoBehaviour
 	{
 		public Func<int> step;
+		public Action postRender;
 		public bool untilDone;
 		public int result;
 		void Update() { if (!untilDone || result != 1) result = step(); }
+		void LateUpdate() { if (postRender != null && (!untilDone || result != 1)) postRender(); }
+	}
+
+	// The final boss, with the fact it asks in view as the player sees it on its cards.
+	class FinalBossInView : FinalBoss
+	{
+		public bool Asking { get { return state == 1 && subMode_Battle == 2; } }
+		public int Product { get { return currTimeser * currTimesee; } }
+		public int Timesee { get { return currTimesee; } }
 	}
 
 	static void StartGame()
@@ -36,6 +46,7 @@ public class BattleTests
 		new GameObject("RuinsSounds").AddComponent<SndR>();
 		GB.scratchWrapper = new GameObject("ScratchWrapper");
 		GB.scratchWrapper.AddComponent<CapsuleCollider>();
+		GB.noUpdate = true;		// the level scripts below only lend their textures
 		LevelControl_script.currentBasket = 1;
 		GameHUD_Pickups.numPickedUp = GameHUD_Pickups.numThrown = 0;
 
@@ -227,5 +238,104 @@ public class BattleTests
 		Assert.Equal(1, GameHUD_Pickups.numPickedUp);
 		billboard.active = false;
 		Assert.Equal(3f / 12f, GameObject.Find("NumberBillboard").transform.Find("Digit1").renderer.material.mainTextureOffset.x, 3);	// "4"
+	}
+
+	static GameObject Ball()
+	{
+		GameObject ball = new GameObject("AttackBall");
+		ball.AddComponent<Rigidbody>();
+		ball.AddComponent<SphereCollider>();
+		ball.AddComponent<BallControl_script>();
+		return ball;
+	}
+
+	[Fact]
+	public void BasketBossAnswerTypedRightThenWrongAndCorrected()
+	{
+		StartGame();
+		new GameObject("GB_Ruins").AddComponent<GB_Ruins_script>();
+		GameObject ball = Ball();
+		DrawThoughtCloud_PS cloud = new DrawThoughtCloud_PS(ball);
+		BasketBossAnswer answer = new BasketBossAnswer(6, 7, cloud, ball);
+		answer.EnableInput();
+		Driver d = Drive(answer.DoFrame, false);
+		d.postRender = cloud.DoPostRenderFrame;
+
+		Type(4);
+		RunFrames(1);
+		Assert.Equal(4, cloud.number);		// the typed digit shows in the thought cloud
+		Type(2);
+		Assert.Equal((int)BasketBossAnswer.RetCodes.CORRECT, d.result);
+
+		answer = new BasketBossAnswer(6, 7, cloud, ball);
+		answer.EnableInput();
+		d.step = () =>		// as the basket boss answers the codes
+		{
+			int ret = answer.DoFrame();
+			if (ret == (int)BasketBossAnswer.RetCodes.WRONG) answer.DisplayWrongAnswerRed(2f);
+			if (ret == (int)BasketBossAnswer.RetCodes.CORRECT_SHOW) answer.DisplayCorrectAnswerGreen(2f, true);
+			return ret;
+		};
+		Type(4);
+		Type(1);
+		Assert.Equal((int)BasketBossAnswer.RetCodes.WRONG, d.result);
+		RunFrames(1);
+		Assert.Equal(0, cloud.colorIdx);		// red
+		RunFrames(103);
+		Assert.Equal(42, cloud.number);		// the right answer, in green
+		Assert.Equal(1, cloud.colorIdx);
+		int shut = 0;
+		for (int i = 0; i < 105 && shut == 0; i++) { PlayerLoop.RunFrame(); if (d.result != 0) shut = d.result; }
+		Assert.Equal((int)BasketBossAnswer.RetCodes.INCORRECT_SHUT, shut);
+	}
+
+	[Fact]
+	public void FinalBossResultReachesScoreControl()
+	{
+		StartGame();
+		LevelControl_script.currentBasket = 5;
+		new GameObject("GB_Ruins").AddComponent<GB_RuinsE_script>();
+		GameObject rocky = new GameObject("Rocky");
+		rocky.AddComponent<Animation>();
+		new GameObject("BossLight").AddComponent<BossTopShadow_script>().bossWrapper = rocky;
+		new GameObject("FenceMiddle_c_");
+		new GameObject("FenceMiddle_c_ 1");
+		new GameObject("Times Symbol");
+		GameObject[] rocks = { new GameObject("rock_Arm1"), new GameObject("rock_Head1") };
+		RockyPiece[] pieces = new RockyPiece[2];
+		for (int i = 0; i < 2; i++)
+		{
+			rocks[i].AddComponent<MeshRenderer>();
+			rocks[i].transform.position = new Vector3(5 * i, 0, 20);
+			pieces[i] = new RockyPiece(rocks[i], rocky.transform.position, Vector3.zero);
+			pieces[i].targetCenter = new Vector3(0, 3 + i, 0);
+		}
+		rocks[1].AddComponent<Rigidbody>();
+		FinalBossInView boss = new FinalBossInView();
+		boss.rocky = rocky;
+		boss.rockyRocks = new GameObject("RockyRocks");
+		boss.rockyHead = rocks[1];
+		boss.headLoc = new Vector3(0, 4, 0);
+		boss.gatherPieces = pieces;
+		boss.ball = Ball();
+		boss.timeserCard = new GameObject("TimeserCard");
+		boss.timeseeCard = new GameObject("TimeseeCard");
+		Driver d = Drive(boss.DoFrame, true);
+		d.postRender = boss.DoPostRenderFrame;
+
+		RunFrames(250);		// the rocks fly together, the head drops on, the battle begins
+		Assert.Equal(new Vector3(0, 3, 0), rocks[0].renderer.bounds.center);
+		for (int asked = 0; asked < 12; asked++)
+		{
+			for (int i = 0; i < 200 && !boss.Asking; i++) PlayerLoop.RunFrame();
+			Type(boss.Timesee == 7 ? boss.Product + 1 : boss.Product);		// 7 answered wrong
+			for (int i = 0; i < 200 && boss.Asking; i++) PlayerLoop.RunFrame();
+		}
+		RunFrames(100);
+		Assert.Equal(1, d.result);
+		Assert.True(ScoreControl_script.won);
+		Assert.False(ScoreControl_script.DidWeWinFinalBattle());
+		for (int timesee = 1; timesee <= 12; timesee++)
+			Assert.Equal(timesee == 7 ? 0 : 1, ScoreControl_script.gotRight[timesee - 1]);
 	}
 }

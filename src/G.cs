@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Globals of the older "TA" layer. Only the constants that L1_Camera reads are here.
+/// Globals of the older "TA" layer: the constants that L1_Camera reads, and the player, camera and
+/// start world that the boot scene sets up for the levels (Whack).
 /// </summary>
 internal class G
 {
@@ -15,4 +16,14 @@ internal class G
 	public const int TALK_EXPLORE = 0;
 	public const int TALK_PROJECT = 1;
 	public const int TALK_FULSCREEN = 2;
+
+	public enum GameWorldsEnum { EDITOR_VIEW, WHACKAMOLE }
+
+	/// <summary>
+	/// The world the boot scene starts; EDITOR_VIEW until a level loaded without it names itself.
+	/// </summary>
+	public static GameWorldsEnum startWorld = GameWorldsEnum.EDITOR_VIEW;
+
+	public static Scratch player;
+	public static TACamera cam;
 }

@@ -7,6 +7,13 @@ using UnityEngine;
 /// </summary>
 public class Scratch : L1_Scratch
 {
+	// Whack clears these while the player stands in its ring; DoFrame then keeps the player's
+	// rotation and position. Scratch neither throws nor jumps, so the other two only record it.
+	public bool mouseRotationEnabled = true;
+	public bool mouseTranslationEnabled = true;
+	public bool throwingEnabled = true;
+	public bool jumpingEnabled = true;
+
 	public Scratch() : base()
 	{
 		// Picks the character up at once when the GAME bundle is already loaded.
@@ -25,7 +32,32 @@ public class Scratch : L1_Scratch
 
 	public new int DoFrame()
 	{
+		Vector3 position = GetPosition();
+		Quaternion rotation = GetRotation();
 		base.DoFrame();
+		if (!mouseTranslationEnabled) SetPosition(position);
+		if (!mouseRotationEnabled) SetRotation(rotation);
 		return G.TALK_EXPLORE;
+	}
+
+	// The player's reactions to a fact, on the flags that the battles set for WalkScratch_script.
+	public void StartThinking()
+	{
+		WalkScratch_script.startThinking = true;
+	}
+
+	public void StopThinking()
+	{
+		WalkScratch_script.stopThinking = true;
+	}
+
+	public void StopThinkingYeah()
+	{
+		WalkScratch_script.stopThinkingYeah = true;
+	}
+
+	public void StartSad()
+	{
+		WalkScratch_script.sadThinking = true;
 	}
 }

@@ -15,4 +15,9 @@ public class TACamera : L1_Camera
 		LM_Global.scratch = player;
 		base.DoFrame();
 	}
+
+	public Vector3 GetPosition()
+	{
+		return camera.transform.position;
+	}
 }

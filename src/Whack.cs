@@ -332,7 +332,7 @@ class Whack : MonoBehaviour {
         if (ratchetingTrigger == null)
         {
             ratchetTrigger = null;
-            TAError.Log("Hey, assign a ratchet trigger");
+            LM_ErrorManager.Warning("Whack", "Hey, assign a ratchet trigger");
         }
         else
         {

@@ -22,11 +22,15 @@ public class LevelTests
 		GB.updateFile = true;
 		GB.isInitialized = true;
 		GB.noUpdate = true;
+		new GameObject("Main Camera").AddComponent<Camera>();
+		UnityEngine.Object.DontDestroyOnLoad(new GameObject("TAWinPrototypes"));	// as GB keeps it
+		new GameObject("ShellWindows").AddComponent<ShellWindows_script>();
+		new GameObject("CommonSounds").AddComponent<SndC>();
 		FileIO_script.SynchronousAwake();
 		TAWindowBase.SynchronousAwake();
+		ShellWindows_script.SynchronizedAwake();
 		FileIO_script.SaveNewHomeGame(0, "Ann");
 		FileIO_script.LoadHomeGame(0);
-		new GameObject("Main Camera").AddComponent<Camera>();
 	}
 
 	// An object at a path of names ("a/b/c"), made with its parents where they are missing.
@@ -64,10 +68,10 @@ public class LevelTests
 		for (int i = 0; i < n; i++) PlayerLoop.RunFrame();
 	}
 
-	// The checkpoint as the next level's load finds it: flushed to the game file and read back.
+	// The checkpoint screen has loaded the next level, which flushes the game: the checkpoint as
+	// the game file holds it.
 	static int SavedCheckpoint()
 	{
-		LevelControl_script.GetBasketName();
 		FileIO_script.LoadHomeGame(0);
 		return FileIO_script.GetWhichCheckpointReached();
 	}
@@ -99,7 +103,8 @@ public class LevelTests
 		checkpoint.OnTriggerEnter(player.collider);
 		RunFrames(1);
 		Assert.True(TAWindowBase.isActiveCheckpoint);
-		Assert.True(GB.noUpdate);
+		RunFrames(155);
+		Assert.Equal("Dungeon1", Application.loadedLevelName);
 		Assert.Equal(1, SavedCheckpoint());
 	}
 }

@@ -3,8 +3,8 @@ using UnityEngine;
 /// <summary>
 /// A fire vent of the lava level (a copy of FlameThrowerForVents). It blasts for onTime seconds and
 /// rests for offTime seconds, over and over, starting after delay seconds: its particle emitters
-/// emit and its looping flame sound plays only while it blasts. Vent idx waits idx seconds, so
-/// neighbouring vents take turns.
+/// emit and its looping flame sound plays only while it blasts. The short form gives vent idx 3 and
+/// 3 seconds and starts it idx seconds late, so neighbouring vents take turns.
 /// </summary>
 public class FlameThrower_Lava_script : MonoBehaviour
 {

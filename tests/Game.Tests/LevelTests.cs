@@ -57,6 +57,22 @@ public class LevelTests
 		return wrapper;
 	}
 
+	// A box of the given size at a position, with a mesh for its renderer's bounds.
+	static GameObject Box(string path, Vector3 position, Vector3 size)
+	{
+		GameObject go = Obj(path);
+		go.AddComponent<MeshFilter>().mesh.vertices = new[] { new Vector3(-0.5f, -0.5f, -0.5f), new Vector3(0.5f, 0.5f, 0.5f) };
+		go.AddComponent<MeshRenderer>();
+		go.transform.position = position;
+		go.transform.localScale = size;
+		return go;
+	}
+
+	static T Script<T>(string path) where T : Component
+	{
+		return (T)Obj(path, typeof(T)).GetComponent(typeof(T));
+	}
+
 	// The level controller's own object: its debug text and ambience source, then the script.
 	static T Level<T>(string name) where T : MonoBehaviour
 	{
@@ -91,7 +107,7 @@ public class LevelTests
 		for (int i = 0; i < 19; i++) Obj("Floorup/BlocksFloor/block" + i + "_c_");
 		Obj("BlocksTopLight_Stairs", typeof(BlockTopShadow_script));
 		Obj("BlocksTopLight_UpperFloor", typeof(BlockTopShadow_script));
-		TriggerTest_Cell_script checkpoint = (TriggerTest_Cell_script)Obj("Trigger_Checkpoint", typeof(TriggerTest_Cell_script)).GetComponent(typeof(TriggerTest_Cell_script));
+		TriggerTest_Cell_script checkpoint = Script<TriggerTest_Cell_script>("Trigger_Checkpoint");
 		Level<GB_Cell_script>("GB_Cell");
 
 		RunFrames(3);
@@ -106,5 +122,187 @@ public class LevelTests
 		RunFrames(155);
 		Assert.Equal("Dungeon1", Application.loadedLevelName);
 		Assert.Equal(1, SavedCheckpoint());
+	}
+
+	// A dungeon: the player's start, the locked doors, the key, the battle card, two room triggers
+	// and the ogre. The sound banks and the looping door source come from GB's scene.
+	static GameObject BuildDungeon(string start)
+	{
+		Player();
+		Obj(start).transform.position = new Vector3(2, 0, 3);
+		foreach (string name in new[] { "TorchMasterHighLOD", "TorchMasterLowLOD", "Dirt", "BDoor0_c_", "BDoor1_c_", "walldoor0_c_", "pad" })
+			Obj(name);
+		for (int i = 0; i < 6; i++) Obj("Mdoor" + i + "_c_");
+		Obj("Ogre", typeof(OgreAI_Basket_Dungeon_script));
+		Obj("Key", typeof(BoxCollider), typeof(Key_Dungeon_script), typeof(KeyCollision_Dungeon_script));
+		for (int i = 1; i <= 3; i++) Obj("BattleCardStartLocation" + i).transform.position = new Vector3(10 * i, 0, 0);
+		foreach (string name in new[] { "Answer1", "Answer2", "Answer3", "Underline", "Times Symbol",
+			"Timesee1 (top)", "Timesee2 (top)", "Timeser1 (bottom)", "Timeser2 (bottom)" })
+			Obj("BattleCardRoot/" + name, typeof(MeshRenderer));
+		Obj("Trigger_RoomA", typeof(TriggerTest_Dungeon_script));
+		Obj("Trigger_RoomD", typeof(TriggerTest_Dungeon_script));
+		Obj("DungeonSounds", typeof(SndD));
+		GB.ASObject1 = Obj("ASObject_.5Rolloff", typeof(AudioSource));
+		LevelControl_script.currentBasket = 1;
+		return GameObject.Find("BattleCardRoot");
+	}
+
+	[Fact]
+	public void DungeonKeyUnlocksRoomAWhoseTriggerShowsTheBattleCard()
+	{
+		StartGame();
+		GameObject card = BuildDungeon("ScratchStartLocation");
+		Level<GB_Dungeon_script>("GB_Dungeon");
+		RunFrames(3);
+		Assert.Equal(new Vector3(2, 0, 3), GameObject.Find("ScratchWrapper").transform.position);
+		Assert.Equal(-1, GB_Dungeon_script.scratchCanUnlockIdx);
+		Assert.False(card.active);
+
+		GameObject key = GameObject.Find("Key");
+		key.GetComponent<KeyCollision_Dungeon_script>().OnTriggerEnter();
+		RunFrames(1);
+		Assert.Equal(0, GB_Dungeon_script.scratchCanUnlockIdx);
+		Assert.False(key.active);
+
+		GameObject.Find("Trigger_RoomA").GetComponent<TriggerTest_Dungeon_script>().OnTriggerEnter();
+		RunFrames(1);
+		Assert.True(BattleControl_script.IsActiveBattleCard());
+		Assert.True(card.active);
+		Assert.Equal(new Vector3(10, 0, 0), card.transform.position);
+		Assert.Equal(-1, GB_Dungeon_script.scratchCanUnlockIdx);
+	}
+
+	[Fact]
+	public void DungeonRepeatAtTheOgresRoomOpensItsDoorAndStartsTheBasketBoss()
+	{
+		StartGame();
+		FileIO_script.SetRepeat(true);
+		FileIO_script.currentGame.repeatBasketMarker = 1;
+		FileIO_script.currentGame.repeatMiniBossMarker = 4;	// the key of room 3 is out
+		BuildDungeon("ScratchStartLocation4");
+		Level<GB_Dungeon_script>("GB_Dungeon");
+		RunFrames(3);
+		Assert.Equal(new Vector3(2, 0, 3), GameObject.Find("ScratchWrapper").transform.position);
+		Assert.Equal(3, Key_Dungeon_script.battleLocationIdx);
+		Assert.NotNull(GameObject.Find("BDoor0_c_"));
+
+		GameObject.Find("Trigger_RoomD").GetComponent<TriggerTest_Dungeon_script>().OnTriggerEnter();
+		RunFrames(1);
+		Assert.Null(GameObject.Find("BDoor0_c_"));
+		Assert.Null(GameObject.Find("BDoor1_c_"));
+		Assert.NotNull(GameObject.Find("Mdoor0_c_"));
+		Assert.Equal(2, BattleControl_script.mode);
+	}
+
+	[Fact]
+	public void XCellKeyStartsTheShrinkThatEndsAtTheSavedCheckpoint()
+	{
+		StartGame();
+		GameObject player = Player();
+		Obj("ScratchStartLocation").transform.position = new Vector3(-3, 2, 8);
+		foreach (string name in new[] { "Bonfire", "HiRez_Xcell" }) Obj(name);
+		GameObject lowDetail = Obj("LoRez_Xcell");
+		Obj("Key", typeof(BoxCollider), typeof(Key_Dungeon_script), typeof(KeyCollision_Dungeon_script));
+		GB_Dungeon_script.scratchCanUnlockIdx = -1;	// no key touched yet; XCell itself never clears it
+		Script<FollowScratch_script>("Main Camera").enabled = false;	// the follow camera, woken only
+		GB_XCell_script level = Level<GB_XCell_script>("GB_XCell");
+		level.shrinkLocation = Obj("ShrinkLocation");
+		RunFrames(3);
+		Assert.Equal(new Vector3(-3, 2, 8), player.transform.position);
+		Assert.False(GB.noUpdate);
+		Assert.False(lowDetail.active);
+		Assert.False(TAWindowBase.isActiveCheckpoint);
+
+		GameObject.Find("Key").GetComponent<KeyCollision_Dungeon_script>().OnTriggerEnter();
+		RunFrames(3);
+		Assert.Equal(-1, WalkScratch_script.restrictMovementIdx);	// freed at the end of the shrink
+		Assert.True(TAWindowBase.isActiveCheckpoint);
+		RunFrames(155);
+		Assert.Equal(1, SavedCheckpoint());
+	}
+
+	// The final lava level: the player's starts, the exit portal and its triggers, the sliding
+	// platforms, the boss elevator pad, the countdown and the dragon.
+	static void BuildLava()
+	{
+		Player();
+		Obj("ScratchStart0").transform.position = new Vector3(0, 0, 0);
+		Obj("ScratchStartLocationTop").transform.position = new Vector3(0, 30, 0);
+		foreach (string name in new[] { "platform0_c_", "aMiniBossB5start0", "aMiniBossB4end0", "platform1_c_",
+			"bMiniBossB5start1", "bMiniBossB5end1", "up_c_", "BossForce_c_", "Portalnew", "Portal Camera" })
+			Obj(name);
+		Obj("R01_globalMover/R01_mover/R01_root", typeof(MeshRenderer));
+		Obj("Countdown", typeof(GUITexture));
+		Obj("Dragon", typeof(CharacterController), typeof(DragonAI_Final_Lava_script));
+		Box("Trigger_Portal", new Vector3(20, 1, 0), new Vector3(4, 4, 4));
+		Box("Portal_trigger", new Vector3(40, 1, 0), new Vector3(2, 2, 2));
+
+		// The exit portal, its inspector fields set before it wakes.
+		GameObject top = Obj("Portal_Final/Top"), barrier = Obj("Portal_Final/Barrier"), smoke = Obj("Portal_Final/Smoke", typeof(ParticleEmitter));
+		Transform start = Obj("Portal_Final/Start").transform, end = Obj("Portal_Final/End").transform;
+		GameObject[] locks = { Obj("Portal_Final/Lock0"), Obj("Portal_Final/Lock1"), Obj("Portal_Final/Lock2"), Obj("Portal_Final/Lock3") };
+		GameObject[] lights = { Obj("Portal_Final/Light0"), Obj("Portal_Final/Light1") };
+		end.position = new Vector3(40, 3, 0);
+		GameObject portal = GameObject.Find("Portal_Final");
+		portal.active = false;
+		PortalControl_script control = portal.AddComponent<PortalControl_script>();
+		control.portalTop = top;
+		control.locks = locks;
+		control.lights = lights;
+		control.barrier = barrier;
+		control.start = start;
+		control.end = end;
+		control.smoke = smoke;
+		portal.active = true;
+		Level<GB_Final_Lava_script>("GB_Final_Lava");
+	}
+
+	static void RunUntil(Func<bool> done, int maxFrames)
+	{
+		for (int i = 0; i < maxFrames && !done(); i++) PlayerLoop.RunFrame();
+		Assert.True(done());
+	}
+
+	[Fact]
+	public void LavaExitPortalOpensAtItsTriggerAndClosesOverThePlayerToTheCheckpoint()
+	{
+		StartGame();
+		BuildLava();
+		RunFrames(3);
+		GameObject player = GameObject.Find("ScratchWrapper");
+		Assert.Equal(new Vector3(0, -20, 0), GameObject.Find("up_c_").transform.localPosition);
+		Assert.Null(GameObject.Find("Countdown"));	// hidden until the boss fight
+		GameObject top = GameObject.Find("Portal_Final/Top");
+		Assert.Equal(Vector3.zero, top.transform.position);
+
+		player.transform.position = new Vector3(20, 0, 0);	// walks into the portal's opening trigger
+		RunFrames(200);
+		Assert.Equal(3f, top.transform.position.y, 0);	// risen to its end: open
+
+		player.transform.position = new Vector3(40, 0, 0);	// into the portal
+		RunUntil(() => TAWindowBase.isActiveCheckpoint, 1000);	// faded out, then closed over the player
+		Assert.Equal(Vector3.zero, top.transform.position);
+	}
+
+	[Fact]
+	public void LavaBossDoorTriggerRaisesThePadWithTheDragonThroughTheCountdown()
+	{
+		StartGame();
+		BuildLava();
+		Obj("LavaSounds", typeof(SndL));
+		RunFrames(3);
+		GameObject dragon = GameObject.Find("Dragon");
+
+		Script<TriggerTest_Lava_script>("Trigger_DoorBoss").OnTriggerEnter();
+		RunFrames(1);
+		Assert.True(BattleControl_script.inFinalBattle);
+		RunFrames(55);	// the first tick of the countdown, a second in
+		Assert.NotNull(GameObject.Find("Countdown"));
+		Assert.Equal(5, GB_Final_Lava_script.countdownIdx);
+		RunUntil(() => GB_Final_Lava_script.finalMode == 4, 500);
+		Assert.Null(GameObject.Find("Countdown"));
+		Assert.Equal(0.7068689f, GameObject.Find("up_c_").transform.localPosition.y, 4);
+		Assert.Equal(DragonAI_Final_Lava_script.DragonModeEnum.OM_IDLE, DragonAI_Final_Lava_script.dragonMode);
+		Assert.True(dragon.transform.position.y > 17f);	// lifted with the pad (and moved 3 down on waking)
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's player loop, which the start (host/) calls once a frame:
-// Awake and Start once, then the physics step, FixedUpdate, Update, coroutines, LateUpdate, OnPostRender for components on a
+// Awake and Start once, OnEnable on each activation, then the physics step, FixedUpdate, Update, coroutines, LateUpdate, OnPostRender for components on a
 // camera's GameObject, OnGUI; OnApplicationQuit at the end. Also Time, Debug and coroutines.
 using System;
 using System.Collections;
@@ -69,13 +69,19 @@ namespace UnityEngine
         {
             if (!(c is MonoBehaviour)) return;
             behaviours.Add(c);
-            if (c.attachedTo.inScene && c.attachedTo.active) Awake(c);
+            if (c.attachedTo.inScene && c.attachedTo.active) { Awake(c); Enable(c); }
         }
 
         internal static void Activated(GameObject go)
         {
             if (!go.inScene) return;
-            foreach (Component c in go.components.ToArray()) if (c is MonoBehaviour) Awake(c);
+            foreach (Component c in go.components.ToArray()) if (c is MonoBehaviour) { Awake(c); Enable(c); }
+        }
+
+        // OnEnable, after Awake, each time an enabled behaviour's object becomes active.
+        static void Enable(Component c)
+        {
+            if (((Behaviour)c).enabled) Call(c, "OnEnable");
         }
 
         static void Awake(Component c)

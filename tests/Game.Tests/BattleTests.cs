@@ -338,4 +338,36 @@ public class BattleTests
 		for (int timesee = 1; timesee <= 12; timesee++)
 			Assert.Equal(timesee == 7 ? 0 : 1, ScoreControl_script.gotRight[timesee - 1]);
 	}
+
+	// A Dungeon pickup bundle: its snail is put out on the floor, walks towards the player 4 ahead
+	// and is collected when it comes within 2.2.
+	[Fact]
+	public void DungeonSnailWalksToThePlayerAndIsCollected()
+	{
+		StartGame();
+		new GameObject("DungeonSounds").AddComponent<SndD>();
+		new GameObject("Floor").AddComponent<BoxCollider>().size = new Vector3(50, 1, 50);
+		GB.scratchWrapper.transform.position = new Vector3(0, 1.5f, 4);
+		GameObject bundle = new GameObject("PickupBundle");
+		GameObject wrapper = Part(bundle, "PickupWrapper", typeof(CharacterController), typeof(AudioSource));
+		Part(Part(wrapper, "Snail", typeof(Animation)), "SnailMesh");
+		GameObject ballWrapper = Part(bundle, "BallWrapper");
+		foreach (string name in new[] { "ball_56", "TopLight", "explosion" }) Part(ballWrapper, name);
+		Part(bundle, "Card");
+		NumberBillboard().transform.parent = bundle.transform;
+		bundle.transform.position = new Vector3(0, 1.5f, 0);
+		PickupBundle_script parent = bundle.AddComponent<PickupBundle_script>();
+		wrapper.AddComponent<SnailAI_Dungeon_script>();
+		Assert.False(wrapper.active);
+
+		RunFrames(2);		// put out: the snail walks
+		Assert.True(wrapper.active);
+		Assert.True(wrapper.audio.isPlaying);
+		RunFrames(35);
+		Assert.False(wrapper.active);
+		Assert.Equal(2, parent.mode);
+		Assert.Equal(1, GameHUD_Pickups.numPickedUp);
+		Assert.InRange(wrapper.transform.position.z, 1.8f, 2f);
+		Assert.Equal(1.5f, wrapper.transform.position.y, 3);	// on the floor
+	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's physics: colliders as world-space boxes, ray casts against them,
-// a character controller that slides until a box stops it, and a plain rigid-body step.
+// a character controller that slides until a box stops it, a plain rigid-body step and trigger events.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -202,6 +202,7 @@ namespace UnityEngine
     {
         const int DefaultRaycastLayers = ~(1 << 2);    // all but "Ignore Raycast"
         static readonly HashSet<(Collider, Collider)> ignored = new HashSet<(Collider, Collider)>();
+        static HashSet<(Collider, Collider)> overlapping = new HashSet<(Collider, Collider)>();
 
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
         public static float bounceThreshold { get; set; } = 2f;
@@ -357,6 +358,47 @@ namespace UnityEngine
                 if (!body.freezeRotation && w != Vector3.zero)
                     go.transform.rotation = Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w.normalized) * go.transform.rotation;
             }
+            Triggers();
+        }
+
+        // A trigger and another collider of another object whose boxes begin (or stop) overlapping, one of
+        // the two on a rigid body or a character controller: both objects get OnTriggerEnter (OnTriggerExit)
+        // with the other's collider. A pair whose collider is gone, or whose object was deactivated, is
+        // dropped without an exit, as in Unity.
+        static void Triggers()
+        {
+            List<Collider> live = new List<Collider>();
+            foreach (GameObject go in PlayerLoop.gameObjects)
+                if (go.inScene && go.active)
+                    foreach (Component c in go.components) if (c is Collider col && !c.destroyed) live.Add(col);
+            Bounds[] box = live.ConvertAll(c => c.bounds).ToArray();
+            HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
+            for (int i = 0; i < live.Count; i++)
+                for (int j = i + 1; j < live.Count; j++)
+                {
+                    Collider a = live[i], b = live[j];
+                    if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && (Moves(a) || Moves(b)) && Overlap(box[i], box[j]))
+                        now.Add((a, b));
+                }
+            HashSet<Collider> alive = new HashSet<Collider>(live);
+            List<(Collider, Collider, string)> events = new List<(Collider, Collider, string)>();
+            foreach ((Collider a, Collider b) in now) if (!overlapping.Contains((a, b))) events.Add((a, b, "OnTriggerEnter"));
+            foreach ((Collider a, Collider b) in overlapping)
+                if (!now.Contains((a, b)) && alive.Contains(a) && alive.Contains(b)) events.Add((a, b, "OnTriggerExit"));
+            overlapping = now;
+            foreach ((Collider a, Collider b, string method) in events)
+            {
+                Send(a.gameObject, method, b);
+                Send(b.gameObject, method, a);
+            }
+        }
+
+        static bool Moves(Collider c) { return c is CharacterController || c.attachedRigidbody != null; }
+
+        static bool Overlap(Bounds a, Bounds b)
+        {
+            Vector3 alo = a.min, ahi = a.max, blo = b.min, bhi = b.max;
+            return alo.x <= bhi.x && blo.x <= ahi.x && alo.y <= bhi.y && blo.y <= ahi.y && alo.z <= bhi.z && blo.z <= ahi.z;
         }
     }
 }

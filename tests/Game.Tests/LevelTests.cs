@@ -5,7 +5,7 @@ using Xunit;
 
 // The level controllers that set themselves up (Cell, XCell, Dungeon, final Lava), each run on the
 // engine stand-in through its own set-up and first frames, in a scene holding the objects its code
-// looks up by name. The engine sends no trigger events, so a test sends the one a trigger would get.
+// looks up by name. The player walks into a trigger by being put inside it.
 [Collection("engine")]
 public class LevelTests
 {
@@ -68,6 +68,17 @@ public class LevelTests
 		return go;
 	}
 
+	// A trigger volume 4 units a side at a position, with its scripts.
+	static GameObject Volume(string name, Vector3 position, params Type[] scripts)
+	{
+		GameObject go = Obj(name, scripts);
+		BoxCollider box = go.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.size = new Vector3(4, 4, 4);
+		go.transform.position = position;
+		return go;
+	}
+
 	static T Script<T>(string path) where T : Component
 	{
 		return (T)Obj(path, typeof(T)).GetComponent(typeof(T));
@@ -107,7 +118,7 @@ public class LevelTests
 		for (int i = 0; i < 19; i++) Obj("Floorup/BlocksFloor/block" + i + "_c_");
 		Obj("BlocksTopLight_Stairs", typeof(BlockTopShadow_script));
 		Obj("BlocksTopLight_UpperFloor", typeof(BlockTopShadow_script));
-		TriggerTest_Cell_script checkpoint = Script<TriggerTest_Cell_script>("Trigger_Checkpoint");
+		Volume("Trigger_Checkpoint", new Vector3(0, 1, 20), typeof(TriggerTest_Cell_script));
 		Level<GB_Cell_script>("GB_Cell");
 
 		RunFrames(3);
@@ -116,7 +127,7 @@ public class LevelTests
 		Assert.NotNull(GameObject.Find("CellDoor").GetComponent(typeof(Door_script)));
 		Assert.False(TAWindowBase.isActiveCheckpoint);
 
-		checkpoint.OnTriggerEnter(player.collider);
+		player.transform.position = new Vector3(0, 1, 20);
 		RunFrames(1);
 		Assert.True(TAWindowBase.isActiveCheckpoint);
 		RunFrames(155);
@@ -134,13 +145,13 @@ public class LevelTests
 			Obj(name);
 		for (int i = 0; i < 6; i++) Obj("Mdoor" + i + "_c_");
 		Obj("Ogre", typeof(OgreAI_Basket_Dungeon_script));
-		Obj("Key", typeof(BoxCollider), typeof(Key_Dungeon_script), typeof(KeyCollision_Dungeon_script));
+		Volume("Key", new Vector3(0, 0, 10), typeof(Key_Dungeon_script), typeof(KeyCollision_Dungeon_script));
 		for (int i = 1; i <= 3; i++) Obj("BattleCardStartLocation" + i).transform.position = new Vector3(10 * i, 0, 0);
 		foreach (string name in new[] { "Answer1", "Answer2", "Answer3", "Underline", "Times Symbol",
 			"Timesee1 (top)", "Timesee2 (top)", "Timeser1 (bottom)", "Timeser2 (bottom)" })
 			Obj("BattleCardRoot/" + name, typeof(MeshRenderer));
-		Obj("Trigger_RoomA", typeof(TriggerTest_Dungeon_script));
-		Obj("Trigger_RoomD", typeof(TriggerTest_Dungeon_script));
+		Volume("Trigger_RoomA", new Vector3(0, 0, 20), typeof(TriggerTest_Dungeon_script));
+		Volume("Trigger_RoomD", new Vector3(0, 0, 30), typeof(TriggerTest_Dungeon_script));
 		Obj("DungeonSounds", typeof(SndD));
 		GB.ASObject1 = Obj("ASObject_.5Rolloff", typeof(AudioSource));
 		LevelControl_script.currentBasket = 1;
@@ -158,13 +169,13 @@ public class LevelTests
 		Assert.Equal(-1, GB_Dungeon_script.scratchCanUnlockIdx);
 		Assert.False(card.active);
 
-		GameObject key = GameObject.Find("Key");
-		key.GetComponent<KeyCollision_Dungeon_script>().OnTriggerEnter();
+		GameObject key = GameObject.Find("Key"), player = GameObject.Find("ScratchWrapper");
+		player.transform.position = new Vector3(0, 0, 10);
 		RunFrames(1);
 		Assert.Equal(0, GB_Dungeon_script.scratchCanUnlockIdx);
 		Assert.False(key.active);
 
-		GameObject.Find("Trigger_RoomA").GetComponent<TriggerTest_Dungeon_script>().OnTriggerEnter();
+		player.transform.position = new Vector3(0, 0, 20);
 		RunFrames(1);
 		Assert.True(BattleControl_script.IsActiveBattleCard());
 		Assert.True(card.active);
@@ -186,7 +197,7 @@ public class LevelTests
 		Assert.Equal(3, Key_Dungeon_script.battleLocationIdx);
 		Assert.NotNull(GameObject.Find("BDoor0_c_"));
 
-		GameObject.Find("Trigger_RoomD").GetComponent<TriggerTest_Dungeon_script>().OnTriggerEnter();
+		GameObject.Find("ScratchWrapper").transform.position = new Vector3(0, 0, 30);
 		RunFrames(1);
 		Assert.Null(GameObject.Find("BDoor0_c_"));
 		Assert.Null(GameObject.Find("BDoor1_c_"));
@@ -202,7 +213,7 @@ public class LevelTests
 		Obj("ScratchStartLocation").transform.position = new Vector3(-3, 2, 8);
 		foreach (string name in new[] { "Bonfire", "HiRez_Xcell" }) Obj(name);
 		GameObject lowDetail = Obj("LoRez_Xcell");
-		Obj("Key", typeof(BoxCollider), typeof(Key_Dungeon_script), typeof(KeyCollision_Dungeon_script));
+		Volume("Key", new Vector3(0, 2, 20), typeof(Key_Dungeon_script), typeof(KeyCollision_Dungeon_script));
 		GB_Dungeon_script.scratchCanUnlockIdx = -1;	// no key touched yet; XCell itself never clears it
 		Script<FollowScratch_script>("Main Camera").enabled = false;	// the follow camera, woken only
 		GB_XCell_script level = Level<GB_XCell_script>("GB_XCell");
@@ -213,7 +224,7 @@ public class LevelTests
 		Assert.False(lowDetail.active);
 		Assert.False(TAWindowBase.isActiveCheckpoint);
 
-		GameObject.Find("Key").GetComponent<KeyCollision_Dungeon_script>().OnTriggerEnter();
+		player.transform.position = new Vector3(0, 2, 20);
 		RunFrames(3);
 		Assert.Equal(-1, WalkScratch_script.restrictMovementIdx);	// freed at the end of the shrink
 		Assert.True(TAWindowBase.isActiveCheckpoint);
@@ -293,7 +304,8 @@ public class LevelTests
 		RunFrames(3);
 		GameObject dragon = GameObject.Find("Dragon");
 
-		Script<TriggerTest_Lava_script>("Trigger_DoorBoss").OnTriggerEnter();
+		Volume("Trigger_DoorBoss", new Vector3(0, 0, 30), typeof(TriggerTest_Lava_script));
+		GameObject.Find("ScratchWrapper").transform.position = new Vector3(0, 0, 30);
 		RunFrames(1);
 		Assert.True(BattleControl_script.inFinalBattle);
 		RunFrames(55);	// the first tick of the countdown, a second in

@@ -2,8 +2,10 @@
 // unless another is named) and runs the engine stand-in's player loop until Application.Quit or
 // the frame limit. The old scene scripts sit, as in their scenes, on an object with a GUITexture
 // (the splash image), so the first object gets one. Usage:
-//   dotnet run --project host -- [--frames N] [--input FILE|-] [--data DIR] [--start CLASS]
+//   dotnet run --project host -- [--frames N] [--input FILE|-] [--data DIR] [--start CLASS[,CLASS...]]
 //                                [--realtime yes] [--show yes]
+// --start names the scene's MonoBehaviours, the first scene's being
+// PreSplash_script,RegistrationScreen_Registering (the registering screen drives the renewals);
 // --realtime runs the frames at the clock's pace (for the server replies); --show prints what
 // OnGUI draws whenever it changes.
 using System;
@@ -30,11 +32,11 @@ static class Program
                 default: Console.Error.WriteLine("unknown option " + args[i]); return 2;
             }
         }
-        Type first = System.Reflection.Assembly.Load("Game").GetType(start, true);
+        System.Reflection.Assembly game = System.Reflection.Assembly.Load("Game");
         GameObject cameraObject = new GameObject("Main Camera");
         cameraObject.AddComponent<Camera>();
         cameraObject.AddComponent<GUITexture>();
-        cameraObject.AddComponent(first);
+        foreach (string name in start.Split(',')) cameraObject.AddComponent(game.GetType(name, true));
         System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
         while (!Application.isQuitting && PlayerLoop.frameCount < frames)
         {

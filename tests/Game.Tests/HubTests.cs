@@ -83,6 +83,7 @@ public class HubTests
 		NewHomeGameInPlay("Ann");
 		ScoreControl_script.GotBlasted();
 		ScoreControl_script.GotBlasted();	// one life left
+		GB.playedWaaah = true;	// as a Ruins fall trigger sets it
 
 		TAWindowBase.RaiseRestartDied(true, 0.5f);
 		Assert.NotNull(GameObject.Find("RestartDiedCover"));
@@ -92,6 +93,7 @@ public class HubTests
 		Assert.Equal("Cell", Application.loadedLevelName);
 		Assert.NotNull(GameObject.Find("RestartDiedCover"));
 		Assert.True(GB.noUpdate);
+		Assert.False(GB.playedWaaah);	// the fall triggers are armed again
 		Assert.False(ScoreControl_script.GotBlasted());	// healed: this blast is not the last life
 
 		RunFrames(80);	// faded back in

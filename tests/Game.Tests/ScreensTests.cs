@@ -103,22 +103,6 @@ public class ScreensTests
 	}
 
 	[Fact]
-	public void RestartCoverReloadsTheLevelAndRearmsTheFallTriggers()
-	{
-		StartGame();
-		GB.playedWaaah = true;	// as a Ruins fall trigger sets it
-		TAWindowBase.RaiseRestartDied(true, 2.0f);
-		RunFrames(50);
-		Assert.Equal(0.5f, Alpha("RestartDiedCover"), 2);
-		RunFrames(51);
-		Assert.Equal("Cell", Application.loadedLevelName);
-		Assert.False(GB.playedWaaah);
-		RunFrames(80);
-		Assert.Null(GameObject.Find("RestartDiedCover"));
-		Assert.False(GB.noUpdate);
-	}
-
-	[Fact]
 	public void RetraceCoverPutsThePlayerBackWithoutAReload()
 	{
 		StartGame();

@@ -123,7 +123,7 @@ class L1_PregameSplash
 
                      // Mode 2 does not check d1_splash for null. It relies on mode 1 having
                      // completed, which only happens when the SPLASH bundle was present.
-                     Texture2D texture = d1_splash.splash_TimezAttack;
+                     Texture2D texture = d1_splash.splash_TimezAttackFree;
                      if(playLevel==0) texture = d1_splash.splash_TimezAttack;
 
                      if(splashIt == null)

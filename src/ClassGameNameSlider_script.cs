@@ -52,7 +52,7 @@ public class ClassGameNameSlider_script : MonoBehaviour
 				GB.GUIT(ShellControl_script.SliderHorz_ClassGameNames).pixelInset = r;
 
 				///call positioning schoolClasslist
-				float ratio = (GB.GUIT(ShellControl_script.SliderHorz_ClassGameNames).pixelInset.yMin - wf.yMin - 47) / 169;
+				float ratio = (GB.GUIT(ShellControl_script.SliderHorz_ClassGameNames).pixelInset.yMin - wf.yMin - 47) / (216 - 47 - 16);
 				// Bottom is the last page and top the first; for example 20 names with 5 shown at
 				// ratio 0.5 gives 7.
 				int loc = (int) ((ShellControl_script.classGameNameList.Count - ShellControl_script.maxNumClassGameNamesShown) * (1 - ratio));

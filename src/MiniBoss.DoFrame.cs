@@ -62,7 +62,7 @@ public partial class MiniBoss
             factCard.answerGreen = answerGreen;
             factCard.answerBlue = answerBlue;
             factCard.answerRed = answerRed;
-            FaceScratch();
+            FaceScratch(shield, factCard);
             factCard.DoFrame();
             ScoreControl_script.StartFact(currTimeser * currTimesee);
             WalkScratch_script.startThinking = true;
@@ -73,7 +73,7 @@ public partial class MiniBoss
         if (factCard != null)
         {
             int factRes = factCard.DoFrame();
-            FaceScratch();
+            FaceScratch(shield, factCard);
             if (factRes == 1)
             {
                 factCard.DisplayCorrectAnswerGreen(1, true);
@@ -120,8 +120,9 @@ public partial class MiniBoss
         return 0;
     }
 
-    // A wrong or late answer costs a life; the last one restarts the level.
-    protected void Blasted()
+    // A wrong or late answer costs a life; the last one restarts the level. (MiniBossC and
+    // MiniBossD lose their lives the same way.)
+    internal static void Blasted()
     {
         if (ScoreControl_script.GotBlasted())
         {
@@ -134,7 +135,7 @@ public partial class MiniBoss
     }
 
     // The card stands 3 units over the shield, turned to the player.
-    protected void FaceScratch()
+    internal static void FaceScratch(GameObject shield, HorizontalFact factCard)
     {
         GameObject faceObj = new GameObject();
         faceObj.transform.position = shield.transform.position + Vector3.up * 3;

@@ -32,7 +32,7 @@ public partial class MiniBossD
 			if (factCard != null)
 			{
 				cardRetVal = factCard.DoFrame();
-				FaceScratch();
+				MiniBoss.FaceScratch(shield, factCard);
 				if (cardRetVal == 1)
 				{
 					factCard.DisplayCorrectAnswerGreen(1, true);
@@ -45,7 +45,7 @@ public partial class MiniBossD
 				{
 					factCard.DisplayWrongAnswerRed(2);
 					ScoreControl_script.GotAnswerWrong();
-					Blasted();
+					MiniBoss.Blasted();
 					waitingForScratchToAnswer = false;
 				}
 				else if (cardRetVal == 4)
@@ -58,7 +58,7 @@ public partial class MiniBossD
 						if (cardRetVal != 3)
 						{
 							ScoreControl_script.GotAnswerWrong();
-							Blasted();
+							MiniBoss.Blasted();
 						}
 						templeStairs.StartOver();
 					}
@@ -90,35 +90,9 @@ public partial class MiniBossD
 		factCard.answerGreen = answerGreen;
 		factCard.answerBlue = answerBlue;
 		factCard.answerRed = answerRed;
-		FaceScratch();
+		MiniBoss.FaceScratch(shield, factCard);
 		ScoreControl_script.StartFact(currTimeser * currTimesee);
 		WalkScratch_script.startThinking = true;
 		waitingForScratchToAnswer = true;
-	}
-
-	// A wrong or late answer costs a life; the last one restarts the level.
-	protected void Blasted()
-	{
-		if (ScoreControl_script.GotBlasted())
-		{
-			WalkScratch_script.lyingDownTime = 2f;
-			ScoreControl_script.EndFact();
-			ScoreControl_script.EndMiniBossBattleDied();
-			TAWindowBase.RaiseRestartDied(true, 2f);
-		}
-		WalkScratch_script.sadThinking = true;
-	}
-
-	// The card stands 3 units over the shield, turned to the player.
-	protected void FaceScratch()
-	{
-		GameObject faceObj = new GameObject();
-		faceObj.transform.position = shield.transform.position + Vector3.up * 3;
-		Vector3 lookAtPos = GB.scratchWrapper.transform.position;
-		lookAtPos.y = faceObj.transform.position.y;
-		faceObj.transform.LookAt(lookAtPos);
-		faceObj.transform.rotation *= Quaternion.Euler(90, 0, 0);
-		factCard.SetTransform(faceObj.transform);
-		GameObject.Destroy(faceObj);
 	}
 }

@@ -7,6 +7,12 @@ public partial class LU_Trigger
 {
 	public LU_Trigger(GameObject triggerGameObject)
 	{
+		_Trigger(triggerGameObject);
+	}
+
+	// The trigger is the box of the object's renderer.
+	protected void _Trigger(GameObject triggerGameObject)
+	{
 		bounds = triggerGameObject.renderer.bounds;
 	}
 

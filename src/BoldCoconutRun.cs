@@ -13,9 +13,9 @@ public class BoldCoconutRun
 	protected CoconutRun coconutRun;
 	protected CoconutRun boulderRun;
 
-	public BoldCoconutRun(int runIdx, GameObject[] coconuts, GameObject[] boulders, GameObject[] hallLocs, GameObject[] boulderHallLocs)
+	public BoldCoconutRun(int _runIdx, GameObject[] coconuts, GameObject[] boulders, GameObject[] hallLocs, GameObject[] boulderHallLocs)
 	{
-		this.runIdx = runIdx;
+		runIdx = _runIdx;
 		coconutRun = new CoconutRun(runIdx, coconuts, hallLocs, SndR.R.coconutHit);
 		boulderRun = new CoconutRun(runIdx, boulders, boulderHallLocs, SndR.R.boulderHitScratch);
 	}

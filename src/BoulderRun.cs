@@ -16,10 +16,10 @@ public class BoulderRun
 	protected bool off;
 	protected const float rollTime = 6.0f;
 
-	public BoulderRun(int runIdx, GameObject[] boulders)
+	public BoulderRun(int _runIdx, GameObject[] _boulders)
 	{
-		this.runIdx = runIdx;
-		this.boulders = boulders;
+		runIdx = _runIdx;
+		boulders = _boulders;
 		starts = new Vector3[boulders.Length];
 		for (int i = 0; i < boulders.Length; i++)
 		{

@@ -23,12 +23,12 @@ public class CoconutRun
 	{
 	}
 
-	protected internal CoconutRun(int runIdx, GameObject[] rollers, GameObject[] locs, AudioClip hitClip)
+	public CoconutRun(int _runIdx, GameObject[] _rollers, GameObject[] _locs, AudioClip _hitClip)
 	{
-		this.runIdx = runIdx;
-		this.rollers = rollers;
-		this.locs = locs;
-		this.hitClip = hitClip;
+		runIdx = _runIdx;
+		rollers = _rollers;
+		locs = _locs;
+		hitClip = _hitClip;
 		startTime = Time.time;
 	}
 

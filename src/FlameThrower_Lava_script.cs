@@ -18,10 +18,10 @@ public class FlameThrower_Lava_script : MonoBehaviour
 		Initialize(idx, 3.0f, 3.0f, idx);
 	}
 
-	public void Initialize(int idx, float onTime, float offTime, float delay)
+	public void Initialize(int idx, float _onTime, float _offTime, float delay)
 	{
-		this.onTime = onTime;
-		this.offTime = offTime;
+		onTime = _onTime;
+		offTime = _offTime;
 		startTime = Time.time + delay;
 		Blast(false);
 	}

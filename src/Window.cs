@@ -19,8 +19,12 @@ public class Window
 
 	public Window(int x, int y, int w, int h, string name, float z)
 	{
-		X = x; Y = y; W = w; H = h;
-		wX = x; wY = y;
+		X = x;
+		Y = y;
+		W = w;
+		H = h;
+		wX = x;
+		wY = y;
 		obj = new GameObject(name);
 		obj.transform.position = new Vector3(0, 0, z);
 	}

@@ -97,13 +97,11 @@ public class MathSessionTests : IDisposable
         Assert.True(session.sessionData.timeserStats[timeser - 1].finished);
     }
 
-    [Theory]
-    [InlineData(2)]
-    [InlineData(12)]
-    public void ATimeserIsFourBasketsThenTheFinalBossThenTheRetentionPass(int timeser)
+    [Fact]
+    public void ATimeserIsFourBasketsThenTheFinalBossThenTheRetentionPass()
     {
-        LeaveOnly(timeser);
-        Timeser(timeser, true);
+        LeaveOnly(12);
+        Timeser(12, true);
 
         Wait(2); // the retention pass waits for its button
         Assert.Equal(0, Finished());

@@ -1338,6 +1338,7 @@ public class FileIO_script : MonoBehaviour {
 	public static void LoadHomeGame(int slotIdx) {
 		if(GB.online) {
 			currentGame=new GameFileContents("web game");
+			currentGame.DecodeFromString(encodedOnlineGameString);
 			currentGame.options.window = 1;
 			return;
 		}

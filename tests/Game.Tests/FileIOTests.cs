@@ -162,7 +162,7 @@ public class FileIOTests : IDisposable
     }
 
     [Fact]
-    public void AnOnlineGameIsSavedToTheGameServerAndLoadedBack()
+    public void AnOnlineGameSavedInOneRunIsPlayedInTheNextAndSentBackAtTheQuit()
     {
         TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
@@ -179,6 +179,9 @@ public class FileIOTests : IDisposable
         {
             StartFileIO(true);  // the server keeps no game yet: a blank free game
             Assert.False(FileIO_script.shouldBeAbleToUploadGames);
+            GameObject brain = new GameObject("GameBrain");
+            brain.active = false;  // GB's scene is not made; the quit still reaches GB
+            brain.AddComponent<GB>();
 
             FileIO_script.LoadHomeGame(0);
             FileIO_script.IncrementFactPair_Attempts(4, 8);
@@ -186,22 +189,30 @@ public class FileIOTests : IDisposable
             FileIO_script.IncrementTimeserStats_Minutes(4, 9);
             FileIO_script.SetCurrentWorld(1);
             FileIO_script.SetWhichCheckpointReached(2);
-            FileIO_script.CloseGame();  // sent as the packed string (SetGData3)
+            PlayerLoop.Quit();  // sent as the packed string (SetGData3)
 
-            FileIO_script.SynchronousAwake();  // the next start gets it back
+            FileIO_script.SynchronousAwake();  // the next run plays it
             Assert.True(FileIO_script.shouldBeAbleToUploadGames);
-            GameFileContents game = new GameFileContents("");
-            game.DecodeFromString(FileIO_script.encodedOnlineGameString);
+            FileIO_script.LoadHomeGame(0);
+            GameFileContents game = FileIO_script.currentGame;
             Assert.Equal(1, game.factPairs[3, 7].attempts);
             Assert.Equal(1, game.factPairs[3, 7].completed);
             Assert.Equal(9, game.timeserStats[3].numMinutesOnTimeser);
             Assert.Equal(1, game.currentWorld);
             Assert.Equal(2, game.whichCheckpointReached);
+            FileIO_script.IncrementFactPair_Attempts(4, 8);
+            PlayerLoop.Quit();
+
+            FileIO_script.SynchronousAwake();  // its quit sent it back with that progress
+            FileIO_script.LoadHomeGame(0);
+            game = FileIO_script.currentGame;
+            Assert.Equal(2, game.factPairs[3, 7].attempts);
+            Assert.Equal(9, game.timeserStats[3].numMinutesOnTimeser);
+            Assert.Equal(2, game.whichCheckpointReached);
             // The server's access answer grants no more than an empty one would.
             Assert.Equal(GB.GameVersionEnum.FREE, GB.gameVersion);
             Assert.True(GB.ExpiredVersion());
 
-            FileIO_script.UploadBeginEndStatus(1);
             string[] requests = File.ReadAllLines(log);
             Assert.Contains("/Online/OnlineGIO.php?GAction=MarkBegin&gID=g42", requests);
             Assert.Contains("/Online/OnlineGIO.php?GAction=MarkEnd&gID=g42", requests);

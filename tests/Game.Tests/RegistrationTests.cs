@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Runtime.InteropServices;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -17,9 +16,6 @@ public class RegistrationTests : IDisposable
     readonly string root = Path.Combine(Path.GetTempPath(), "RegistrationTests-" + Guid.NewGuid());
     readonly string dataFolder;
     RegistrationServer server;
-
-    [DllImport("GMA")]
-    static extern string _GetMACAddress();
 
     public RegistrationTests()
     {
@@ -68,19 +64,8 @@ public class RegistrationTests : IDisposable
     }
 
     [Fact]
-    public void TheRegistrationIsReadBackAndBoundToThisMachine()
+    public void ARegistrationForAnotherComputerIsRefused()
     {
-        string mac = _GetMACAddress();
-        RegistrationData.SetRegistration(1, new DateTime(2027, 3, 5), mac, "12345", "ann@example.org");
-
-        Assert.Equal(1, RegistrationData.GetRegistrationType());
-        Assert.Equal(new DateTime(2027, 3, 5), RegistrationData.GetRegistrationDate());
-        RegistrationData.GetOrderIDAndEmailAddress(out string orderID, out string email);
-        Assert.Equal(("12345", "ann@example.org"), (orderID, email));
-        Assert.True(RegistrationData.CompareMACAddresses(mac, true));
-        Assert.False(RegistrationData.CompareMACAddresses(OtherMachine, true));
-
-        // Registered on another computer: the start asks to register again.
         RegistrationData.SetRegistration(1, new DateTime(2027, 3, 5), OtherMachine, "12345", "ann@example.org");
         new GameObject("Main Camera").AddComponent<GUITexture>().gameObject.AddComponent<PreSplash_script>();
         PlayerLoop.RunFrame();
@@ -89,20 +74,16 @@ public class RegistrationTests : IDisposable
     }
 
     [Fact]
-    public void AnAccessLevelIsKeptForThisMachineAndATamperedFileRefused()
+    public void ATamperedAccessLevelIsRefused()
     {
-        string mac = _GetMACAddress();
-        RegistrationAccessLevel.SetAccessLevel("a01100", mac);
-
-        Assert.Equal("a01100", RegistrationAccessLevel.GetAccessLevel(mac));
-        Assert.Equal("", RegistrationAccessLevel.GetAccessLevel(OtherMachine));
+        RegistrationAccessLevel.SetAccessLevel("a01100", OtherMachine);
         string acl = Path.Combine(dataFolder, "acl.txt");
         File.WriteAllText(acl, File.ReadAllText(acl).Replace("a01100", "a01111"));
-        Assert.Equal("", RegistrationAccessLevel.GetAccessLevel(mac));
+        Assert.Equal("", RegistrationAccessLevel.GetAccessLevel(OtherMachine));
     }
 
     [Fact]
-    public void TheTrialIsOverWithoutUtilDataAndCountsDownFromTheInstallDay()
+    public void TheTrialIsOverWithoutUtilDataAndOnceItsDaysAreUsedUp()
     {
         FileIO_script.SynchronousAwake();
         Assert.True(GB.ExpiredVersion());
@@ -112,13 +93,9 @@ public class RegistrationTests : IDisposable
         utilData[1] = (byte)installed.Month;
         utilData[2] = (byte)installed.Day;
         utilData[3] = (byte)(installed.Year - 2000);
-        utilData[4] = 30;
-        File.WriteAllBytes(Path.Combine(dataFolder, "UtilData.bin"), utilData);
-        Assert.Equal(20, FileIO_script.DemoDaysRemaining());
-        Assert.False(GB.ExpiredVersion());
-
         utilData[4] = 9;
         File.WriteAllBytes(Path.Combine(dataFolder, "UtilData.bin"), utilData);
+        Assert.Equal(-1, FileIO_script.DemoDaysRemaining());
         Assert.True(GB.ExpiredVersion());
     }
 

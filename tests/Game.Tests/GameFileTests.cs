@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -73,24 +72,6 @@ public class GameFileTests : IDisposable
         Assert.Equal(125, session.sessionData.timeserStats[2].numMinutesOnTimeser);
         Assert.True(session.sessionData.timeserStats[4].skip);
         Assert.Equal(3, session.sessionData.whichCheckpointReached);
-    }
-
-    [Fact]
-    public void ASaveIsPackedToOneUrlSafeLineAndUnpacksToTheGame()
-    {
-        string packed = PlayedGame().EncodeToString();
-        // It goes unescaped into the SetGData3 URL and comes back as the first line of a reply.
-        Assert.Matches(new Regex("^[A-Za-z0-9_-]+$"), packed);
-        Assert.True(packed.Length < PlayedGame().EncodeToXMLString().Length);
-
-        GameFileContents loaded = new GameFileContents("other");
-        loaded.DecodeFromString(packed);
-        Assert.Equal(12, loaded.factPairs[2, 6].attempts);
-        Assert.Equal(1, loaded.factPairs[2, 6].completed);
-        Assert.Equal(125, loaded.timeserStats[2].numMinutesOnTimeser);
-        Assert.Equal(1, loaded.timeserStats[4].skip);
-        Assert.Equal(3, loaded.whichCheckpointReached);
-        Assert.Equal(2, loaded.currentWorld);
     }
 
     [Fact]

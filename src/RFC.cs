@@ -1,4 +1,4 @@
-using System.Collections.Generic;
+using System.Collections;
 
 /// <summary>
 /// Retention fact chooser. A room holds the facts of one retention level, level n being the n
@@ -9,7 +9,7 @@ using System.Collections.Generic;
 class RFC
 {
     protected static int level = 0;
-    protected static List<int> room = new List<int>();
+    protected static ArrayList room = new ArrayList();
 
     static RFC()
     {
@@ -18,7 +18,7 @@ class RFC
 
     public static int GetNextFact(out int timeser, out int timesee)
     {
-        int id = room[0];
+        int id = (int)room[0];
         timeser = id / 12 + 1;
         timesee = id % 12 + 1;
         return id;

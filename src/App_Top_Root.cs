@@ -1,8 +1,19 @@
+using UnityEngine;
+
 /// <summary>
-/// Root of the older "TA" prototype. While callDoFrame is set, the level script drives the player
-/// and the camera each frame (Whack does so in Update).
+/// Root of the older "TA" prototype: the script of the boot object ("BootGameObject", scene
+/// V2_Boot). It makes the player and the camera that the levels drive through G, and stays across
+/// level loads. While callDoFrame is set, the level script drives the player and the camera each
+/// frame (Whack does so in Update).
 /// </summary>
-class App_Top_Root
+class App_Top_Root : MonoBehaviour
 {
     public static bool callDoFrame = true;
+
+    public void Awake()
+    {
+        DontDestroyOnLoad(gameObject);
+        G.player = new Scratch();
+        G.cam = new TACamera(null);
+    }
 }

@@ -26,6 +26,8 @@ public class GB_Explore_script : MonoBehaviour
 	// Update()
 	public void Update()
 	{
+		TAInput.DoFrame();
+		LM_ErrorManager.DoFrame();
 		if(firstFrame){
 			LU_GeneralUtils.AddColliders(sceneRoot.transform);
 			DoGrass();

@@ -109,6 +109,9 @@ class Whack : MonoBehaviour {
 
     public void Update()
     {
+        TAInput.DoFrame();
+        LM_ErrorManager.DoFrame();
+
         if (loadBoot)
         {
             Application.LoadLevel("V2_Boot");

@@ -28,14 +28,17 @@ public class WhackTests
         return list;
     }
 
-    // An empty scene with its camera, and the player's body (the shipped placeholder GAME bundle)
-    // filed as the download manager files it.
     static void StartScene()
     {
         PlayerLoop.Reset();
         Input.Reset();
         PlayerLoop.ThrowErrors = true;
         new GameObject("Main Camera").AddComponent<Camera>();
+    }
+
+    // The player's body, the shipped placeholder GAME bundle, filed as the download manager files it.
+    static void FileGameBundle()
+    {
         string dir = AppContext.BaseDirectory;
         while (!Directory.Exists(Path.Combine(dir, "data", "AssetBundles"))) dir = Path.GetDirectoryName(dir);
         WWW bundle = new WWW("file://" + Path.Combine(dir, "data", "AssetBundles", "GAME.assetbundle"));
@@ -54,6 +57,7 @@ public class WhackTests
     {
         StartScene();
         new GameObject("BootGameObject").AddComponent<App_Top_Root>();
+        FileGameBundle();
 
         GameObject ring = new GameObject("Whack");
         ring.active = false;
@@ -119,6 +123,7 @@ public class WhackTests
         StartRing(Ring - new Vector3(0, 0, 10));
         int left = RFC.GetNumLeftInRoom();
         Input.QueueEvent("hold up");
+        PlayerLoop.RunFrame();
         for (int f = 0; f < 100 && G.player.mouseTranslationEnabled; f++) PlayerLoop.RunFrame();
         Input.QueueEvent("release up");
         RunFrames(20);
@@ -179,6 +184,7 @@ public class WhackTests
     public void InExploreModeThePlayerWalksWithHeldKeys()
     {
         StartScene();
+        FileGameBundle();
         GameObject camera = GameObject.Find("Main Camera");
         camera.AddComponent<GUIText>();
         GB_Explore_script explore = camera.AddComponent<GB_Explore_script>();

@@ -62,7 +62,8 @@ internal class L1_GameSession
 
 	/// <summary>
 	/// The codec writes only the fields that it finds, so the defaults go in first. Without a
-	/// game file the game is a new one, holding the defaults.
+	/// game file the game is a new one, holding the defaults; a game file that the codec cannot
+	/// read (malformed XML, an invalid SDB) fails the load, so that the save does not replace it.
 	/// </summary>
 	public int DoFrame_LoadGame()
 	{
@@ -80,9 +81,8 @@ internal class L1_GameSession
 			return 2;
 		}
 
-		if (text.StartsWith("<")) L1_GameSession_Codec.ImportXML(text, ref sessionData);
-		else L1_GameSession_Codec.ImportSDB(text, ref sessionData);
-		return 1;
+		if (text.StartsWith("<")) return L1_GameSession_Codec.ImportXML(text, ref sessionData) ? 1 : 2;
+		return L1_GameSession_Codec.ImportSDB(text, ref sessionData) ? 1 : 2;
 	}
 
 	public int DoFrame_SaveGame()

@@ -25,19 +25,19 @@ internal class L1_GameSession_Codec
    }
    
    /// <summary>
-   /// Reads the older fixed-width format. Invalid input is logged and the session data is left
-   /// untouched.
+   /// Reads the older fixed-width format. Invalid input is logged, the session data is left
+   /// untouched and false returned.
    /// </summary>
-   public static void ImportSDB( string sdb, ref L1_SessionDataType sessionData )
+   public static bool ImportSDB( string sdb, ref L1_SessionDataType sessionData )
    {
-      _ImportSDB( sdb, ref sessionData );
+      return _ImportSDB( sdb, ref sessionData );
    }
 
-   public static void ImportXML( string xml, ref L1_SessionDataType sessionData )
+   public static bool ImportXML( string xml, ref L1_SessionDataType sessionData )
    {
       // does not use backwards compatibility
 
-      _ImportXML( xml, ref sessionData );
+      return _ImportXML( xml, ref sessionData );
    }
 
    public static string ExportXML( L1_SessionDataType sessionData )
@@ -54,7 +54,7 @@ internal class L1_GameSession_Codec
    /// = 20, base answer time 5. That adds up to 616, so any field change must keep that total or
    /// change the length check.
    /// </summary>
-   protected static void _ImportSDB( string sdb, ref L1_SessionDataType sessionData )
+   protected static bool _ImportSDB( string sdb, ref L1_SessionDataType sessionData )
    {
       // this is a yucky algorithm that should be completely
       // rewritten as xml
@@ -64,7 +64,7 @@ internal class L1_GameSession_Codec
          // not good data
          LM_ErrorManager.Error( "L1_GameSession", "invalid sdb file: [" + sdb + "]\n" );
          // A wrong length or version returns before any field is assigned.
-         return;
+         return false;
       }
 
       // [0] = 1 version (since this is the beta version, it is 1)
@@ -186,6 +186,7 @@ internal class L1_GameSession_Codec
       
       sessionData.baseAnswerTime = (float) System.Convert.ToDouble( sdb.Substring( sdbIdx, 5 ) );
       sdbIdx += 5;
+      return true;
    }
    
    /// <summary>
@@ -397,7 +398,7 @@ internal class L1_GameSession_Codec
       return node.Value;
    }
    
-   protected static void _ImportXML( string xml, ref L1_SessionDataType sessionData )
+   protected static bool _ImportXML( string xml, ref L1_SessionDataType sessionData )
    {
       XmlDocument doc = new XmlDocument();
       
@@ -426,7 +427,7 @@ internal class L1_GameSession_Codec
          LM_ErrorManager.Error( "L1_GameSession", @"malformed xml for [" + xml + "]" );
 	      LM_ErrorManager.Error( "L1_GameSession", "LineNumber: " + lineNumber.ToString() );
 	      LM_ErrorManager.Error( "L1_GameSession", "LinePosition: " + linePosition.ToString() );
-			return;
+			return false;
 		}
 	
       // Any exception in this block stops the remaining sections, but fields already assigned stay
@@ -566,6 +567,7 @@ internal class L1_GameSession_Codec
       catch
       {
       }
+      return true;
    }
    
    /// <summary>

@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 // The start path's jobs on L1_GameSession: the load of a game file, the save round trip, and a
-// start message that the game server refuses.
+// start message that the game server refuses; and the start as L0_Kernel runs it.
 [Collection("Engine")]
 public class StartPathTests : IDisposable
 {
@@ -24,6 +24,21 @@ public class StartPathTests : IDisposable
         Application.dataPath = dataFolder;
         Directory.CreateDirectory(Path.Combine(dataFolder, "SavedGames"));
         if (gameFile != null) File.WriteAllText(Path.Combine(dataFolder, "SavedGames", "game.txt"), gameFile);
+    }
+
+    // The start as host/Program.cs runs it: L0_Kernel on the main camera, and the pregame skipped
+    // by a key; then frames until done (the bundles load on threads, so it is given 20 seconds).
+    static void RunTheStart(Func<bool> done)
+    {
+        PlayerLoop.Reset();
+        Input.Reset();
+        PlayerLoop.ThrowErrors = true;
+        GameObject camera = new GameObject("Main Camera");
+        camera.AddComponent<Camera>();
+        camera.AddComponent(typeof(L0_Kernel));
+        PlayerLoop.RunFrame();
+        Input.QueueEvent("key space");
+        for (DateTime end = DateTime.Now.AddSeconds(20); !done() && DateTime.Now < end;) PlayerLoop.RunFrame();
     }
 
     public void Dispose()
@@ -92,5 +107,17 @@ public class StartPathTests : IDisposable
             retVal = session.DoFrame_SendStartMessageToServer();
         }
         Assert.Equal(2, retVal);
+    }
+
+    [Fact]
+    public void AGameFileThatCannotBeReadGoesToTheCreditsAndIsNotSaved()
+    {
+        string truncated = GameFile.Substring(0, 200);
+        NewDataFolder(truncated);
+
+        RunTheStart(() => Application.isQuitting);
+
+        Assert.True(Application.isQuitting);
+        Assert.Equal(truncated, File.ReadAllText(Path.Combine(dataFolder, "SavedGames", "game.txt")));
     }
 }

@@ -11,13 +11,15 @@ using System.Collections.Generic;
 /// taken from the environment variable TA_ASSET_SERVER; without it, the folder
 /// Application.dataPath/AssetBundles that ships with the program.
 ///
-/// GetRequestStatus: 0 no request, 1 loading, 2 loaded (it goes back to 0 once it has been
-/// reported), 3 and above the failure code of LM_DownloadableAsset.
+/// GetRequestStatus: 0 no request, 1 waiting or loading, 2 loaded (it goes back to 0 once it has
+/// been reported), 3 and above the failure code of LM_DownloadableAsset.
 /// </summary>
 internal class LM_DownloadManager
 {
 	protected static int status;
 	protected static bool callerRequest;
+	protected static bool requestWaiting;
+	protected static LM_AssetBundleList.AssetBundleEnum requestedBundle;
 	protected static LM_AssetBundleList.AssetBundleEnum bundle;
 	protected static LM_DownloadableAsset asset;
 	protected static WWW www;
@@ -30,6 +32,7 @@ internal class LM_DownloadManager
 		System.IO.Directory.CreateDirectory(Application.dataPath + "/AssetCache");
 
 		status = 0;
+		requestWaiting = false;
 		asset = null;
 		www = null;
 		startBundles = new Queue<LM_AssetBundleList.AssetBundleEnum>();
@@ -47,16 +50,23 @@ internal class LM_DownloadManager
 
 	public static void RequestAssetBundle(LM_AssetBundleList.AssetBundleEnum _bundle)
 	{
-		Start(_bundle, true);
+		requestedBundle = _bundle;
+		requestWaiting = true;
+		status = 1;
 	}
 
 	public static void DoFrame()
 	{
-		if (status == 0 && startBundles.Count > 0)
+		if (asset == null && www == null && startBundles.Count > 0)
 		{
 			Start(startBundles.Dequeue(), false);
 		}
-		if (status != 1) return;
+		else if (asset == null && www == null && requestWaiting)
+		{
+			requestWaiting = false;
+			Start(requestedBundle, true);
+		}
+		if (asset == null && www == null) return;
 
 		// The cached bundle file is fetched if need be, checked and loaded once by
 		// LM_DownloadableAsset, which keeps only a copy of the bundle's main object; the bundle
@@ -105,17 +115,16 @@ internal class LM_DownloadManager
 		callerRequest = _callerRequest;
 		asset = NewDownloadableAsset(BundleFilename(bundle));
 		www = null;
-		status = 1;
 	}
 
 	/// <summary>
-	/// A caller's request reports its result; a bundle of the start leaves the manager free.
+	/// A caller's request reports its result; a bundle of the start leaves the status alone.
 	/// </summary>
 	protected static void Finish(int retVal)
 	{
 		asset = null;
 		www = null;
-		status = callerRequest ? retVal : 0;
+		if (callerRequest) status = retVal;
 	}
 
 	protected static string BundleFilename(LM_AssetBundleList.AssetBundleEnum _bundle)

@@ -8,7 +8,8 @@
 // Loading builds that tree and fills each component's serialized fields (public fields and the
 // [Serializable] classes inside them) with the child of the field's name where there is one,
 // else with a blank object of the field's type. "name[N]" after the components, as in
-// "Main/DropBox : Box clips[3]", gives the array field clips N blank elements.
+// "Main/DropBox : Box clips[3]", gives the array field clips N blank elements. "position=X;Y;Z"
+// after the ':', as in "Main/DropBox/start : position=4;0;-7", sets the object's local position.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -89,7 +90,9 @@ namespace UnityEngine
                     foreach (string word in halves[1].Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries))
                     {
                         int open = word.IndexOf('[');
-                        if (open > 0) sizes[word.Substring(0, open)] = int.Parse(word.Substring(open + 1).TrimEnd(']'));
+                        float[] xyz = word.StartsWith("position=") ? word.Substring(9).Split(';').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray() : null;
+                        if (xyz != null) t.localPosition = new Vector3(xyz[0], xyz[1], xyz[2]);
+                        else if (open > 0) sizes[word.Substring(0, open)] = int.Parse(word.Substring(open + 1).TrimEnd(']'));
                         else added.Add(t.gameObject.AddComponent(word));
                     }
                     foreach (Component c in added) filled.Add((c, sizes));

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -119,5 +120,27 @@ public class StartPathTests : IDisposable
 
         Assert.True(Application.isQuitting);
         Assert.Equal(truncated, File.ReadAllText(Path.Combine(dataFolder, "SavedGames", "game.txt")));
+    }
+
+    // The shipped bundles, the CELL bundle's start point moved off the origin; the player is looked
+    // at once the CELL bundle is in and the player active (it falls, there being no floor, so only
+    // x and z are checked).
+    [Fact]
+    public void WithThePregameSkippedThePlayerStartsAtTheCellsStartPoint()
+    {
+        NewDataFolder(null);
+        string shipped = AppContext.BaseDirectory;
+        while (!Directory.Exists(Path.Combine(shipped, "data", "AssetBundles"))) shipped = Path.GetDirectoryName(shipped);
+        Directory.CreateDirectory(Path.Combine(dataFolder, "AssetBundles"));
+        foreach (string f in Directory.GetFiles(Path.Combine(shipped, "data", "AssetBundles"))) File.Copy(f, Path.Combine(dataFolder, "AssetBundles", Path.GetFileName(f)));
+        string cell = Path.Combine(dataFolder, "AssetBundles", "CELL.assetbundle");
+        byte[] body = System.Text.Encoding.ASCII.GetBytes("AssetBundle\nCELL\nCELL/DropBox : DropBox2_Cell_Mono\nCELL/DropBox/scratchStart : position=12;0;-8\n");
+        byte[] check = System.Text.Encoding.ASCII.GetBytes("#" + Convert.ToBase64String(System.Security.Cryptography.MD5.HashData(body)));
+        File.WriteAllBytes(cell, body.Concat(check).Concat(new byte[] { 0, 0, 0, (byte)body.Length }).ToArray()); // the length is under 256
+
+        RunTheStart(() => LM_AssetBundleList.GetAssetBundleRef(LM_AssetBundleList.AssetBundleEnum.CELL) != null && LM_Global.scratch.IsActive());
+
+        Assert.Equal(12f, LM_Global.scratch.GetPosition().x);
+        Assert.Equal(-8f, LM_Global.scratch.GetPosition().z);
     }
 }

@@ -1,5 +1,5 @@
 using UnityEngine;
-using System.Collections.Generic;
+using System.Collections;
 
 /// <summary>
 /// Plays looping sounds, each on its own AudioSource, known to the callers by an id; -1 is no
@@ -10,8 +10,8 @@ using System.Collections.Generic;
 internal class LM_AudioManager
 {
 	protected static GameObject holder;
-	protected static List<AudioSource> sources = new List<AudioSource>();
-	protected static List<bool> continued = new List<bool>();
+	protected static ArrayList sources = new ArrayList();
+	protected static ArrayList continued = new ArrayList();
 
 	public static void Restart()
 	{
@@ -26,7 +26,7 @@ internal class LM_AudioManager
 	{
 		for (int id = 0; id < sources.Count; id++)
 		{
-			if (!continued[id]) Stop(id);
+			if (!(bool)continued[id]) Stop(id);
 			continued[id] = false;
 		}
 	}
@@ -58,12 +58,12 @@ internal class LM_AudioManager
 	public static void SetVolume(int id, float volume)
 	{
 		if (id < 0) return;
-		sources[id].volume = volume;
+		((AudioSource)sources[id]).volume = volume;
 	}
 
 	public static void Stop(int id)
 	{
 		if (id < 0) return;
-		sources[id].Stop();
+		((AudioSource)sources[id]).Stop();
 	}
 }

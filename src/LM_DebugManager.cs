@@ -1,5 +1,5 @@
 using UnityEngine;
-using System.Collections.Generic;
+using System.Collections;
 
 /// <summary>
 /// Debug log for debug builds. Log may be called every frame with the same line (the session
@@ -8,7 +8,7 @@ using System.Collections.Generic;
 /// </summary>
 internal class LM_DebugManager
 {
-	protected static List<string> lines = new List<string>();
+	protected static ArrayList lines = new ArrayList();
 	protected static string lastLine;
 
 	public static void Restart()

@@ -1,5 +1,5 @@
 using UnityEngine;
-using System.Collections.Generic;
+using System.Collections;
 
 /// <summary>
 /// Loads asset bundles one at a time and registers each in LM_AssetBundleList under the type name
@@ -23,7 +23,7 @@ internal class LM_DownloadManager
 	protected static LM_AssetBundleList.AssetBundleEnum bundle;
 	protected static LM_DownloadableAsset asset;
 	protected static WWW www;
-	protected static Queue<LM_AssetBundleList.AssetBundleEnum> startBundles;
+	protected static ArrayList startBundles;
 
 	public static void Restart()
 	{
@@ -35,10 +35,10 @@ internal class LM_DownloadManager
 		requestWaiting = false;
 		asset = null;
 		www = null;
-		startBundles = new Queue<LM_AssetBundleList.AssetBundleEnum>();
-		startBundles.Enqueue(LM_AssetBundleList.AssetBundleEnum.PRESPLASH);
-		startBundles.Enqueue(LM_AssetBundleList.AssetBundleEnum.SPLASH);
-		startBundles.Enqueue(LM_AssetBundleList.AssetBundleEnum.GAME);
+		startBundles = new ArrayList();
+		startBundles.Add(LM_AssetBundleList.AssetBundleEnum.PRESPLASH);
+		startBundles.Add(LM_AssetBundleList.AssetBundleEnum.SPLASH);
+		startBundles.Add(LM_AssetBundleList.AssetBundleEnum.GAME);
 	}
 
 	public static int GetRequestStatus()
@@ -59,7 +59,8 @@ internal class LM_DownloadManager
 	{
 		if (asset == null && www == null && startBundles.Count > 0)
 		{
-			Start(startBundles.Dequeue(), false);
+			Start((LM_AssetBundleList.AssetBundleEnum)startBundles[0], false);
+			startBundles.RemoveAt(0);
 		}
 		else if (asset == null && www == null && requestWaiting)
 		{

@@ -1,5 +1,5 @@
 using UnityEngine;
-using System.Collections.Generic;
+using System.Collections;
 
 /// <summary>
 /// Collects errors, warnings and notes from the managers and prints them once a frame. Any
@@ -10,7 +10,7 @@ using System.Collections.Generic;
 internal class LM_ErrorManager
 {
 	protected static readonly object queueLock = new object();
-	protected static Queue<string> queue = new Queue<string>();
+	protected static ArrayList queue = new ArrayList();
 
 	public static void Restart()
 	{
@@ -24,10 +24,11 @@ internal class LM_ErrorManager
 	{
 		lock (queueLock)
 		{
-			while (queue.Count > 0)
+			foreach (string line in queue)
 			{
-				Debug.Log(queue.Dequeue());
+				Debug.Log(line);
 			}
+			queue.Clear();
 		}
 	}
 
@@ -55,7 +56,7 @@ internal class LM_ErrorManager
 	{
 		lock (queueLock)
 		{
-			queue.Enqueue(kind + " [" + source + "] " + message);
+			queue.Add(kind + " [" + source + "] " + message);
 		}
 	}
 }

@@ -1,5 +1,5 @@
 using UnityEngine;
-using System.Collections.Generic;
+using System.Collections;
 
 /// <summary>
 /// Loads asset bundles one at a time and registers each in LM_AssetBundleList under the type name
@@ -11,17 +11,19 @@ using System.Collections.Generic;
 /// taken from the environment variable TA_ASSET_SERVER; without it, the folder
 /// Application.dataPath/AssetBundles that ships with the program.
 ///
-/// GetRequestStatus: 0 no request, 1 loading, 2 loaded (it goes back to 0 once it has been
-/// reported), 3 and above the failure code of LM_DownloadableAsset.
+/// GetRequestStatus: 0 no request, 1 waiting or loading, 2 loaded (it goes back to 0 once it has
+/// been reported), 3 and above the failure code of LM_DownloadableAsset.
 /// </summary>
 internal class LM_DownloadManager
 {
 	protected static int status;
 	protected static bool callerRequest;
+	protected static bool requestWaiting;
+	protected static LM_AssetBundleList.AssetBundleEnum requestedBundle;
 	protected static LM_AssetBundleList.AssetBundleEnum bundle;
 	protected static LM_DownloadableAsset asset;
 	protected static WWW www;
-	protected static Queue<LM_AssetBundleList.AssetBundleEnum> startBundles;
+	protected static ArrayList startBundles;
 
 	public static void Restart()
 	{
@@ -30,12 +32,13 @@ internal class LM_DownloadManager
 		System.IO.Directory.CreateDirectory(Application.dataPath + "/AssetCache");
 
 		status = 0;
+		requestWaiting = false;
 		asset = null;
 		www = null;
-		startBundles = new Queue<LM_AssetBundleList.AssetBundleEnum>();
-		startBundles.Enqueue(LM_AssetBundleList.AssetBundleEnum.PRESPLASH);
-		startBundles.Enqueue(LM_AssetBundleList.AssetBundleEnum.SPLASH);
-		startBundles.Enqueue(LM_AssetBundleList.AssetBundleEnum.GAME);
+		startBundles = new ArrayList();
+		startBundles.Add(LM_AssetBundleList.AssetBundleEnum.PRESPLASH);
+		startBundles.Add(LM_AssetBundleList.AssetBundleEnum.SPLASH);
+		startBundles.Add(LM_AssetBundleList.AssetBundleEnum.GAME);
 	}
 
 	public static int GetRequestStatus()
@@ -47,16 +50,24 @@ internal class LM_DownloadManager
 
 	public static void RequestAssetBundle(LM_AssetBundleList.AssetBundleEnum _bundle)
 	{
-		Start(_bundle, true);
+		requestedBundle = _bundle;
+		requestWaiting = true;
+		status = 1;
 	}
 
 	public static void DoFrame()
 	{
-		if (status == 0 && startBundles.Count > 0)
+		if (asset == null && www == null && startBundles.Count > 0)
 		{
-			Start(startBundles.Dequeue(), false);
+			Start((LM_AssetBundleList.AssetBundleEnum)startBundles[0], false);
+			startBundles.RemoveAt(0);
 		}
-		if (status != 1) return;
+		else if (asset == null && www == null && requestWaiting)
+		{
+			requestWaiting = false;
+			Start(requestedBundle, true);
+		}
+		if (asset == null && www == null) return;
 
 		// The cached bundle file is fetched if need be, checked and loaded once by
 		// LM_DownloadableAsset, which keeps only a copy of the bundle's main object; the bundle
@@ -105,17 +116,16 @@ internal class LM_DownloadManager
 		callerRequest = _callerRequest;
 		asset = NewDownloadableAsset(BundleFilename(bundle));
 		www = null;
-		status = 1;
 	}
 
 	/// <summary>
-	/// A caller's request reports its result; a bundle of the start leaves the manager free.
+	/// A caller's request reports its result; a bundle of the start leaves the status alone.
 	/// </summary>
 	protected static void Finish(int retVal)
 	{
 		asset = null;
 		www = null;
-		status = callerRequest ? retVal : 0;
+		if (callerRequest) status = retVal;
 	}
 
 	protected static string BundleFilename(LM_AssetBundleList.AssetBundleEnum _bundle)

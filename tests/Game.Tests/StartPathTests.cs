@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -7,7 +8,7 @@ using UnityEngine;
 using Xunit;
 
 // The start path's jobs on L1_GameSession: the load of a game file, the save round trip, and a
-// start message that the game server refuses.
+// start message that the game server refuses; and the start as L0_Kernel runs it.
 [Collection("Engine")]
 public class StartPathTests : IDisposable
 {
@@ -24,6 +25,21 @@ public class StartPathTests : IDisposable
         Application.dataPath = dataFolder;
         Directory.CreateDirectory(Path.Combine(dataFolder, "SavedGames"));
         if (gameFile != null) File.WriteAllText(Path.Combine(dataFolder, "SavedGames", "game.txt"), gameFile);
+    }
+
+    // The start as host/Program.cs runs it: L0_Kernel on the main camera, and the pregame skipped
+    // by a key; then frames until done (the bundles load on threads, so it is given 20 seconds).
+    static void RunTheStart(Func<bool> done)
+    {
+        PlayerLoop.Reset();
+        Input.Reset();
+        PlayerLoop.ThrowErrors = true;
+        GameObject camera = new GameObject("Main Camera");
+        camera.AddComponent<Camera>();
+        camera.AddComponent(typeof(L0_Kernel));
+        PlayerLoop.RunFrame();
+        Input.QueueEvent("key space");
+        for (DateTime end = DateTime.Now.AddSeconds(20); !done() && DateTime.Now < end;) PlayerLoop.RunFrame();
     }
 
     public void Dispose()
@@ -92,5 +108,39 @@ public class StartPathTests : IDisposable
             retVal = session.DoFrame_SendStartMessageToServer();
         }
         Assert.Equal(2, retVal);
+    }
+
+    [Fact]
+    public void AGameFileThatCannotBeReadGoesToTheCreditsAndIsNotSaved()
+    {
+        string truncated = GameFile.Substring(0, 200);
+        NewDataFolder(truncated);
+
+        RunTheStart(() => Application.isQuitting);
+
+        Assert.True(Application.isQuitting);
+        Assert.Equal(truncated, File.ReadAllText(Path.Combine(dataFolder, "SavedGames", "game.txt")));
+    }
+
+    // The shipped bundles, the CELL bundle's start point moved off the origin; the player is looked
+    // at once the CELL bundle is in and the player active (it falls, there being no floor, so only
+    // x and z are checked).
+    [Fact]
+    public void WithThePregameSkippedThePlayerStartsAtTheCellsStartPoint()
+    {
+        NewDataFolder(null);
+        string shipped = AppContext.BaseDirectory;
+        while (!Directory.Exists(Path.Combine(shipped, "data", "AssetBundles"))) shipped = Path.GetDirectoryName(shipped);
+        Directory.CreateDirectory(Path.Combine(dataFolder, "AssetBundles"));
+        foreach (string f in Directory.GetFiles(Path.Combine(shipped, "data", "AssetBundles"))) File.Copy(f, Path.Combine(dataFolder, "AssetBundles", Path.GetFileName(f)));
+        string cell = Path.Combine(dataFolder, "AssetBundles", "CELL.assetbundle");
+        byte[] body = System.Text.Encoding.ASCII.GetBytes("AssetBundle\nCELL\nCELL/DropBox : DropBox2_Cell_Mono\nCELL/DropBox/scratchStart : position=12;0;-8\n");
+        byte[] check = System.Text.Encoding.ASCII.GetBytes("#" + Convert.ToBase64String(System.Security.Cryptography.MD5.HashData(body)));
+        File.WriteAllBytes(cell, body.Concat(check).Concat(new byte[] { 0, 0, 0, (byte)body.Length }).ToArray()); // the length is under 256
+
+        RunTheStart(() => LM_AssetBundleList.GetAssetBundleRef(LM_AssetBundleList.AssetBundleEnum.CELL) != null && LM_Global.scratch.IsActive());
+
+        Assert.Equal(12f, LM_Global.scratch.GetPosition().x);
+        Assert.Equal(-8f, LM_Global.scratch.GetPosition().z);
     }
 }

@@ -261,6 +261,10 @@ public class WalkScratch_script : MonoBehaviour
 		if(FollowScratch_script.InputTiltCurrent > FollowScratch_script.InputTiltMax)
 			FollowScratch_script.InputTiltCurrent = FollowScratch_script.InputTiltMax;
 
+		// Kept until the next move step, which may come after this frame's key is up.
+		if(Input.GetKeyDown("space"))
+			jumpedNow = true;
+
         if(Input.GetMouseButtonDown(0) || Input.GetMouseButtonDown(1) || Input.GetMouseButtonDown(2) || Input.GetKeyDown("f"))
 		{
 			// A new throw starts only after "throwing" is cleared elsewhere. If the clip is still
@@ -289,6 +293,114 @@ public class WalkScratch_script : MonoBehaviour
 		}
 		
 		ManageScratchSounds();
+	}
+	
+	/// <summary>
+	/// The move step, as the newer controller's: the vertical axis runs forward and back, the
+	/// horizontal one steps sideways, shift gives the slower speeds, space jumps and gravity pulls.
+	/// Moving through the controller stops the player at colliders and calls
+	/// OnControllerColliderHit. While restricted, unable to move or blasted the player only falls.
+	/// </summary>
+	public void FixedUpdate()
+	{
+		if (GB.noUpdate)
+			return;
+		
+		ClearState();
+		controllerisGrounded = controller.isGrounded;
+		
+		if(blasted)
+			Blast();
+		
+		bool free = (restrictMovementIdx == -1 && canMove && !blasted);
+		bool slow = Input.GetKey("left shift");
+		curForwardSpeed = 0f;
+		curSideSpeed = 0f;
+		if(free)
+		{
+			curForwardSpeed = Input.GetAxis("Vertical") * (slow ? WalkSpeed : RunSpeed);
+			curSideSpeed = Input.GetAxis("Horizontal") * (slow ? SideSlowSpeed : SideFastSpeed);
+		}
+		isRunningForward = (curForwardSpeed > SpeedEpsilon);
+		isRunningBackward = (curForwardSpeed < -SpeedEpsilon);
+		
+		Vector3 step = transform.TransformDirection(new Vector3(curSideSpeed, 0f, curForwardSpeed)) * Time.deltaTime;
+		moveDirection.x = step.x;
+		moveDirection.z = step.z;
+		
+		// moveDirection.y is the fall per step: jumpSpeed up at the take-off, less gravity each step.
+		// The landing shows one step as TOUCHDOWN.
+		if(controllerisGrounded)
+		{
+			if(jumpState == JumpStateEnum.AIR)
+			{
+				jumpState = JumpStateEnum.TOUCHDOWN;
+				animationComp.wrapMode = WrapMode.Once;
+				animationComp.CrossFade("jump_down");
+			}
+			else
+				jumpState = JumpStateEnum.NOT;
+			
+			moveDirection.y = 0f;
+			if(jumpedNow && free)
+			{
+				jumpState = JumpStateEnum.AIR;
+				moveDirection.y = jumpSpeed;
+				animationComp.wrapMode = WrapMode.Once;
+				animationComp.CrossFade("jump_up");
+			}
+		}
+		jumpedNow = false;
+		moveDirection.y -= gravity * Time.deltaTime;
+		
+		controller.Move(moveDirection + impulseDirection * Time.deltaTime);
+		
+		if(jumpState == JumpStateEnum.NOT && !animationComp.IsPlaying("throw"))
+		{
+			animationComp.wrapMode = WrapMode.Loop;
+			if(isRunningForward || isRunningBackward)
+				animationComp.CrossFade(Mathf.Abs(curForwardSpeed) > WalkSpeed ? "run" : "walk");
+			else if(curSideSpeed > SpeedEpsilon)
+				animationComp.CrossFade("sidert");
+			else if(curSideSpeed < -SpeedEpsilon)
+				animationComp.CrossFade("sideleft");
+			else
+				animationComp.CrossFade("idle");
+		}
+	}
+	
+	/// <summary>
+	/// A blast pushes the player along hitVec until the push dies down, lies it down for
+	/// lyingDownTime, then revives it and clears the flags (startTime is -1 between blasts).
+	/// </summary>
+	protected void Blast()
+	{
+		if(startTime == -1f)
+		{
+			startTime = Time.time;
+			impulseDirection = hitVec * RunSpeed;
+		}
+		impulseDirection = Vector3.Lerp(impulseDirection, Vector3.zero, Time.deltaTime * 5.0f);
+		
+		if(revive)
+		{
+			blasted = false;
+			lyingDown = false;
+			revive = false;
+			hitVec = Vector3.zero;
+			lyingDownTime = -1f;
+			startTime = -1f;
+		}
+		else if(lyingDown)
+		{
+			revive = (Time.time - startTime >= lyingDownTime);
+		}
+		else if(impulseDirection.magnitude < SpeedEpsilon)
+		{
+			impulseDirection = Vector3.zero;
+			lyingDown = true;
+			startTime = Time.time;
+		}
 	}
 	
 	public void Awake()

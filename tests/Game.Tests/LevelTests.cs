@@ -5,7 +5,8 @@ using Xunit;
 
 // The level controllers that set themselves up (Cell, XCell, Dungeon, final Lava), each run on the
 // engine stand-in through its own set-up and first frames, in a scene holding the objects its code
-// looks up by name. The player walks into a trigger by being put inside it.
+// looks up by name. The player walks into a trigger by being put inside it, or, in the Cell, on held
+// keys.
 [Collection("engine")]
 public class LevelTests
 {
@@ -104,11 +105,15 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void CellPlacesThePlayerAndSavesTheCheckpointWhenItsTriggerIsEntered()
+	public void CellPlacesThePlayerWhoWalksIntoItsTriggerWhichSavesTheCheckpoint()
 	{
 		StartGame();
 		GameObject player = Player();
+		Obj("ScratchWrapper/Scratch", typeof(Animation));
+		player.AddComponent<AudioSource>();
+		player.AddComponent<WalkScratch_script>();
 		Obj("ScratchStartLocation").transform.position = new Vector3(4, 1, -7);
+		Box("SceneRoot/Floor1_c_", new Vector3(0, -0.5f, 0), new Vector3(40, 1, 40));
 		Obj("TorchMasterHighLOD");
 		Obj("TorchMasterLowLOD");
 		foreach (string name in new[] { "SceneRoot/Floor1_c_", "SceneRoot/RoomLower_c_", "SceneRoot/RoomLowerLo_c_",
@@ -118,7 +123,7 @@ public class LevelTests
 		for (int i = 0; i < 19; i++) Obj("Floorup/BlocksFloor/block" + i + "_c_");
 		Obj("BlocksTopLight_Stairs", typeof(BlockTopShadow_script));
 		Obj("BlocksTopLight_UpperFloor", typeof(BlockTopShadow_script));
-		Volume("Trigger_Checkpoint", new Vector3(0, 1, 20), typeof(TriggerTest_Cell_script));
+		Volume("Trigger_Checkpoint", new Vector3(4, 1, 5), typeof(TriggerTest_Cell_script));
 		Level<GB_Cell_script>("GB_Cell");
 
 		RunFrames(3);
@@ -127,9 +132,10 @@ public class LevelTests
 		Assert.NotNull(GameObject.Find("CellDoor").GetComponent(typeof(Door_script)));
 		Assert.False(TAWindowBase.isActiveCheckpoint);
 
-		player.transform.position = new Vector3(0, 1, 20);
-		RunFrames(1);
+		Input.QueueEvent("hold w");		// runs 10 (or, after the Dungeon, 15) a second on the floor the level made solid
+		RunFrames(50);
 		Assert.True(TAWindowBase.isActiveCheckpoint);
+		Assert.Equal(1f, player.transform.position.y, 3);
 		RunFrames(155);
 		Assert.Equal("Dungeon1", Application.loadedLevelName);
 		Assert.Equal(1, SavedCheckpoint());

@@ -299,14 +299,15 @@ public class WalkScratch_script : MonoBehaviour
 	/// The move step, as the newer controller's: the vertical axis runs forward and back, the
 	/// horizontal one steps sideways, shift gives the slower speeds, space jumps and gravity pulls.
 	/// Moving through the controller stops the player at colliders and calls
-	/// OnControllerColliderHit. While restricted, unable to move or blasted the player only falls.
+	/// OnControllerColliderHit. While restricted, unable to move or blasted the player takes no
+	/// input: it falls and is pushed by a blast.
 	/// </summary>
 	public void FixedUpdate()
 	{
+		ClearState();
 		if (GB.noUpdate)
 			return;
 		
-		ClearState();
 		controllerisGrounded = controller.isGrounded;
 		
 		if(blasted)

@@ -28,6 +28,13 @@ public class BattleTests
 		public int Timesee { get { return currTimesee; } }
 	}
 
+	// The basket boss, with the fact it asks in view.
+	class BasketBossInView : BasketBoss
+	{
+		public bool Asking { get { return mode == 1 && subMode_Battle == 2; } }
+		public int Product { get { return currTimeser * currTimesee; } }
+	}
+
 	static void StartGame()
 	{
 		PlayerLoop.Reset();
@@ -287,6 +294,70 @@ public class BattleTests
 		int shut = 0;
 		for (int i = 0; i < 105 && shut == 0; i++) { PlayerLoop.RunFrame(); if (d.result != 0) shut = d.result; }
 		Assert.Equal((int)BasketBossAnswer.RetCodes.INCORRECT_SHUT, shut);
+	}
+
+	// Ruins C's basket boss, set up as the level sets it, before the player who walks on a floor. A
+	// wrong answer has the boss throw a rock that blasts the player; once revived, the battle goes on.
+	[Fact]
+	public void BasketBossBattleGoesOnAfterTheBlastOfAWrongAnswerToItsWin()
+	{
+		StartGame();
+		new GameObject("GB_Ruins").AddComponent<GB_Ruins_script>().enabled = false;	// only its textures
+		new GameObject("DungeonSounds").AddComponent<SndD>();
+		Camera.main.gameObject.AddComponent<FollowScratch_script>().enabled = false;	// the shakes' camera, woken only
+		new GameObject("Floor").AddComponent<BoxCollider>().size = new Vector3(50, 1, 50);
+		GB.scratchWrapper.transform.position = new Vector3(0, 1.5f, 0);
+		GB.scratchWrapper.AddComponent<CharacterController>();
+		GB.scratchWrapper.AddComponent<AudioSource>();
+		Part(GB.scratchWrapper, "Scratch", typeof(Animation));
+		GB.scratchWrapper.AddComponent<WalkScratch_script>();
+		GameObject rocky = new GameObject("Rocky");
+		rocky.AddComponent<Animation>();
+		rocky.transform.position = new Vector3(0, 0.5f, 10);
+		rocky.transform.rotation = Quaternion.Euler(0, 180, 0);
+		new GameObject("BossLight").AddComponent<BossTopShadow_script>().bossWrapper = rocky;
+		Part(rocky, "RuinsReference:Rt_hand").transform.position = new Vector3(1, 3, 10);
+		Part(rocky, "RuinsReference:RIG_DO_NOT_TOUCH");
+		Part(rocky, "RuinsReference:wholeBody_ctrl_0");
+		BoxCollider body = Part(rocky, "RockMonsterFinal_BakedNEW").AddComponent<BoxCollider>();	// the ball hits it
+		body.isTrigger = true;
+		body.size = new Vector3(8, 10, 8);
+		BasketBossInView boss = new BasketBossInView();
+		boss.rocky = rocky;
+		boss.rockyDoorChunks = Part(rocky, "DoorChunks", typeof(Animation));
+		boss.rockyLftFoot = Part(rocky, "LftFoot");
+		boss.rockyRgtFoot = Part(rocky, "RgtFoot");
+		boss.timeserCard = Part(rocky, "TimeserCard");
+		boss.timeseeCard = Part(rocky, "TimeseeCard");
+		boss.timesSymbol = new GameObject("Times Symbol");
+		boss.ball = Ball();
+		boss.rockyAttack = new GameObject("RockyAttack");
+		boss.basketBossDoor = new GameObject("BasketBossDoor");
+		boss.basketBossDoorStart = new GameObject("DoorStart");
+		boss.basketBossDoorEnd = new GameObject("DoorEnd");
+		boss.basketBossDoorEnd.transform.position = new Vector3(0, 8, 14);
+		boss.AddRockyPieces(Part(rocky, "RockyPieces"));
+		Driver d = Drive(() => { TAInput.DoFrame(); return boss.DoFrame(); }, true);	// as the level's Update
+		d.postRender = boss.DoPostRenderFrame;
+		GB.noUpdate = false;
+
+		for (int i = 0; i < 300 && !boss.Asking; i++) PlayerLoop.RunFrame();
+		Type(boss.Product + 1);
+		for (int i = 0; i < 300 && !WalkScratch_script.blasted; i++) PlayerLoop.RunFrame();
+		Assert.True(WalkScratch_script.blasted);		// the rock has landed
+		for (int i = 0; i < 300 && !boss.Asking; i++) PlayerLoop.RunFrame();
+		Assert.True(boss.Asking);		// revived: the next fact
+		Assert.False(WalkScratch_script.lyingDown || WalkScratch_script.blasted);
+		for (int asked = 0; asked < 3; asked++)
+		{
+			for (int i = 0; i < 300 && !boss.Asking; i++) PlayerLoop.RunFrame();
+			Type(boss.Product);
+			for (int i = 0; i < 300 && boss.Asking; i++) PlayerLoop.RunFrame();
+		}
+		RunFrames(300);		// the boss falls apart, the door opens
+		Assert.True(ScoreControl_script.won);
+		Assert.Equal(1, d.result);
+		Assert.Equal(new Vector3(0, 8, 14), boss.basketBossDoor.transform.position);
 	}
 
 	[Fact]

@@ -132,7 +132,7 @@ public class LevelTests
 		Assert.NotNull(GameObject.Find("CellDoor").GetComponent(typeof(Door_script)));
 		Assert.False(TAWindowBase.isActiveCheckpoint);
 
-		Input.QueueEvent("hold w");		// runs 10 (or, after the Dungeon, 15) a second on the floor the level made solid
+		Input.QueueEvent("hold w");		// runs ahead, on the floor the level made solid
 		RunFrames(50);
 		Assert.True(TAWindowBase.isActiveCheckpoint);
 		Assert.Equal(1f, player.transform.position.y, 3);

@@ -120,8 +120,8 @@ public partial class MiniBoss
         return 0;
     }
 
-    // A wrong or late answer costs a life; the last one restarts the level. (MiniBossC and
-    // MiniBossD lose their lives the same way.)
+    // A wrong or late answer costs a life; the last one restarts the level. (MiniBossC, MiniBossD
+    // and the Dungeon's battles lose their lives the same way.)
     internal static void Blasted()
     {
         if (ScoreControl_script.GotBlasted())

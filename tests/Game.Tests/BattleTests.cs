@@ -71,7 +71,7 @@ public class BattleTests
 		for (int i = 0; i < n; i++) PlayerLoop.RunFrame();
 	}
 
-	static void Type(int number)
+	internal static void Type(int number)
 	{
 		foreach (char c in number.ToString())
 		{
@@ -339,15 +339,10 @@ public class BattleTests
 			Assert.Equal(timesee == 7 ? 0 : 1, ScoreControl_script.gotRight[timesee - 1]);
 	}
 
-	// A Dungeon pickup bundle: its snail is put out on the floor, walks towards the player 4 ahead
-	// and is collected when it comes within 2.2.
-	[Fact]
-	public void DungeonSnailWalksToThePlayerAndIsCollected()
+	// A Dungeon pickup bundle, as the prefab holds it: the snail in its wrapper, the ball, the card
+	// and the number billboard (without its scripts).
+	internal static GameObject SnailBundle()
 	{
-		StartGame();
-		new GameObject("DungeonSounds").AddComponent<SndD>();
-		new GameObject("Floor").AddComponent<BoxCollider>().size = new Vector3(50, 1, 50);
-		GB.scratchWrapper.transform.position = new Vector3(0, 1.5f, 4);
 		GameObject bundle = new GameObject("PickupBundle");
 		GameObject wrapper = Part(bundle, "PickupWrapper", typeof(CharacterController), typeof(AudioSource));
 		Part(Part(wrapper, "Snail", typeof(Animation)), "SnailMesh");
@@ -355,8 +350,24 @@ public class BattleTests
 		foreach (string name in new[] { "ball_56", "TopLight", "explosion" }) Part(ballWrapper, name);
 		Part(bundle, "Card");
 		NumberBillboard().transform.parent = bundle.transform;
+		return bundle;
+	}
+
+	// A Dungeon pickup bundle: its snail is put out on the floor, walks towards the player 4 ahead
+	// and is collected when it comes within 2.2; its number and card then show.
+	[Fact]
+	public void DungeonSnailWalksToThePlayerAndIsCollected()
+	{
+		StartGame();
+		new GameObject("DungeonSounds").AddComponent<SndD>();
+		new GameObject("Floor").AddComponent<BoxCollider>().size = new Vector3(50, 1, 50);
+		GB.scratchWrapper.transform.position = new Vector3(0, 1.5f, 4);
+		GameObject bundle = SnailBundle();
+		GameObject wrapper = bundle.transform.Find("PickupWrapper").gameObject;
+		new GameObject("Answer3");		// the battle card's answer, where the card goes
 		bundle.transform.position = new Vector3(0, 1.5f, 0);
 		PickupBundle_script parent = bundle.AddComponent<PickupBundle_script>();
+		parent.timesee = 3;
 		wrapper.AddComponent<SnailAI_Dungeon_script>();
 		Assert.False(wrapper.active);
 
@@ -369,5 +380,7 @@ public class BattleTests
 		Assert.Equal(1, GameHUD_Pickups.numPickedUp);
 		Assert.InRange(wrapper.transform.position.z, 1.8f, 2f);
 		Assert.Equal(1.5f, wrapper.transform.position.y, 3);	// on the floor
+		Assert.Equal(2f / 12f, bundle.transform.Find("NumberBillboard/Digit1").renderer.material.mainTextureOffset.x, 3);	// 1 x 3
+		Assert.Equal(new Vector3(0, 1.2f, 0), bundle.transform.Find("Card").position);	// card 1 of the timeser's 2: 24 up
 	}
 }

@@ -135,8 +135,9 @@ public class LevelTests
 		Assert.Equal(1, SavedCheckpoint());
 	}
 
-	// A dungeon: the player's start, the locked doors, the key, the battle card, two room triggers
-	// and the ogre. The sound banks and the looping door source come from GB's scene.
+	// A dungeon: the player's start, the locked doors, the key, the battle card, the room triggers,
+	// the ogre and the level, which holds the snails' bundle. The sound banks and the looping door
+	// source come from GB's scene.
 	static GameObject BuildDungeon(string start)
 	{
 		Player();
@@ -151,11 +152,21 @@ public class LevelTests
 			"Timesee1 (top)", "Timesee2 (top)", "Timeser1 (bottom)", "Timeser2 (bottom)" })
 			Obj("BattleCardRoot/" + name, typeof(MeshRenderer));
 		Volume("Trigger_RoomA", new Vector3(0, 0, 20), typeof(TriggerTest_Dungeon_script));
+		Volume("Trigger_RoomB", new Vector3(0, 0, 40), typeof(TriggerTest_Dungeon_script));
+		Volume("Trigger_RoomC", new Vector3(0, 0, 50), typeof(TriggerTest_Dungeon_script));
 		Volume("Trigger_RoomD", new Vector3(0, 0, 30), typeof(TriggerTest_Dungeon_script));
 		Obj("DungeonSounds", typeof(SndD));
 		GB.ASObject1 = Obj("ASObject_.5Rolloff", typeof(AudioSource));
 		LevelControl_script.currentBasket = 1;
-		return GameObject.Find("BattleCardRoot");
+		GameObject card = GameObject.Find("BattleCardRoot"), template = BattleTests.SnailBundle();
+		template.SetActiveRecursively(false);
+		template.AddComponent<PickupBundle_script>();
+		template.transform.Find("PickupWrapper").gameObject.AddComponent<SnailAI_Dungeon_script>();
+		GameObject level = Obj("GB_Dungeon", typeof(GUIText), typeof(AudioSource));
+		level.active = false;		// its template set before it wakes
+		level.AddComponent<GB_Dungeon_script>().pickupBundleTemplate = template;
+		level.active = true;
+		return card;
 	}
 
 	[Fact]
@@ -163,7 +174,6 @@ public class LevelTests
 	{
 		StartGame();
 		GameObject card = BuildDungeon("ScratchStartLocation");
-		Level<GB_Dungeon_script>("GB_Dungeon");
 		RunFrames(3);
 		Assert.Equal(new Vector3(2, 0, 3), GameObject.Find("ScratchWrapper").transform.position);
 		Assert.Equal(-1, GB_Dungeon_script.scratchCanUnlockIdx);
@@ -191,7 +201,6 @@ public class LevelTests
 		FileIO_script.currentGame.repeatBasketMarker = 1;
 		FileIO_script.currentGame.repeatMiniBossMarker = 4;	// the key of room 3 is out
 		BuildDungeon("ScratchStartLocation4");
-		Level<GB_Dungeon_script>("GB_Dungeon");
 		RunFrames(3);
 		Assert.Equal(new Vector3(2, 0, 3), GameObject.Find("ScratchWrapper").transform.position);
 		Assert.Equal(3, Key_Dungeon_script.battleLocationIdx);
@@ -203,6 +212,66 @@ public class LevelTests
 		Assert.Null(GameObject.Find("BDoor1_c_"));
 		Assert.NotNull(GameObject.Find("Mdoor0_c_"));
 		Assert.Equal(2, BattleControl_script.mode);
+	}
+
+	// The battle's fact in view: the timesee the card shows. Its control object went with the last
+	// test's scene, as with a level load.
+	class BattleInView : BattleControl_script
+	{
+		public static int Timesee { get { return timesee; } }
+		public static void SceneUnloaded() { instance = null; }
+	}
+
+	// Each snail put out for the fact is caught: the player is put on it.
+	static void CatchSnails(GameObject player)
+	{
+		RunFrames(2);
+		GameObject snail;
+		for (int i = 0; i < 100 && (snail = GameObject.Find("PickupWrapper")) != null; i++)
+		{
+			player.transform.position = snail.transform.position;
+			RunFrames(1);
+		}
+		Assert.True(GameHUD_Pickups.AllPickupUp());
+	}
+
+	// Key 0 taken, rooms A to C and then the ogre's three facts won on the battle card, the snails
+	// of each fact caught first; room B's first answer is wrong.
+	[Fact]
+	public void DungeonBattlesWonRoomByRoomThenTheOgreReachTheCheckpoint()
+	{
+		StartGame();
+		BattleInView.SceneUnloaded();
+		BuildDungeon("ScratchStartLocation");
+		RunFrames(3);
+		GameObject player = GameObject.Find("ScratchWrapper"), key = GameObject.Find("Key");
+		int timeser = LevelControl_script.GetTimeser();
+		Vector3[] rooms = { new Vector3(0, 0, 20), new Vector3(0, 0, 40), new Vector3(0, 0, 50), new Vector3(0, 0, 30) };
+
+		for (int room = 0; room < 4; room++)
+		{
+			Assert.True(key.active);
+			Assert.Equal(room, Key_Dungeon_script.battleLocationIdx);
+			player.transform.position = new Vector3(0, 0, 10);	// the key
+			RunFrames(1);
+			player.transform.position = rooms[room];
+			RunFrames(1);
+			for (int fact = 0; fact < (room == 3 ? 3 : 1); fact++)
+			{
+				CatchSnails(player);
+				if (room == 1)
+				{
+					WalkScratch_script.sadThinking = false;
+					BattleTests.Type(timeser * BattleInView.Timesee + 1);
+					RunFrames(210);		// red, then the right answer in green, then asked again
+					Assert.True(WalkScratch_script.sadThinking);
+					Assert.False(key.active);
+				}
+				BattleTests.Type(timeser * BattleInView.Timesee);
+				RunFrames(60);
+			}
+		}
+		Assert.True(TAWindowBase.isActiveCheckpoint);
 	}
 
 	[Fact]

@@ -317,4 +317,41 @@ public class LevelTests
 		Assert.Equal(DragonAI_Final_Lava_script.DragonModeEnum.OM_IDLE, DragonAI_Final_Lava_script.dragonMode);
 		Assert.True(dragon.transform.position.y > 17f);	// lifted with the pad (and moved 3 down on waking)
 	}
+
+	// The dragon's fact as the player is asked it.
+	class DragonInView : DragonAI_Final_Lava_script
+	{
+		public static int Product { get { return ScoreControl_script.GetFinalBossBattleTimeser() * currTimesee; } }
+	}
+
+	[Fact]
+	public void LavaDragonsFinalBattleWonIsRecordedAndSlidesTheExitPlatformIn()
+	{
+		StartGame();
+		BuildLava();
+		Obj("LavaSounds", typeof(SndL));
+		GameObject exit = GameObject.Find("platform1_c_");
+		GameObject.Find("bMiniBossB5end1").transform.position = new Vector3(0, 0, 50);
+		RunFrames(3);
+		int timeser = LevelControl_script.GetTimeser();
+		Volume("Trigger_DoorBoss", new Vector3(0, 0, 30), typeof(TriggerTest_Lava_script));
+		GameObject.Find("ScratchWrapper").transform.position = new Vector3(0, 0, 30);
+		RunUntil(() => GB_Final_Lava_script.finalMode == 4, 600);
+		for (int asked = 0; asked < 12; asked++)
+		{
+			RunFrames(1);		// the dragon asks its next fact
+			foreach (char c in DragonInView.Product.ToString())
+			{
+				Input.QueueEvent("key " + c);
+				PlayerLoop.RunFrame();
+			}
+		}
+		Assert.True(GB_Final_Lava_script.finalMode >= 5);
+		Assert.True(FileIO_script.GetTimeserStats_Finished(timeser));
+
+		RunUntil(() => GB_Final_Lava_script.closedPlatform1, 2000);	// the pad down, the results shown
+		Assert.Equal(new Vector3(0, 0, 50), exit.transform.position);
+		Assert.Null(GameObject.Find("BossForce_c_"));	// the force barrier is down
+		Assert.Equal(8, GB_Final_Lava_script.finalMode);
+	}
 }

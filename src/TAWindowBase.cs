@@ -5,7 +5,8 @@ using System.Collections;
 /// Window manager of the in-game screens. Raise* opens a screen and Lower* closes it; a
 /// TAWindowBase component on TAWinPrototypes (which GB keeps through level loads) runs the open
 /// screens once a frame. The screens no file draws (splashes, hints, keep-resolution,
-/// brightness, repeat, winner, game HUD) are kept as their isActive flags.
+/// brightness, repeat, winner, game HUD) are kept as their isActive flags; the repeat screen
+/// also puts the game into repeat and loads its level under the restart cover.
 /// </summary>
 public class TAWindowBase : MonoBehaviour
 {
@@ -161,8 +162,20 @@ public class TAWindowBase : MonoBehaviour
 	public static void SetHints(int mode)                { hints = mode; }
 	public static void LowerKeepRes(bool keep)           { isActiveKeepRes = false; }
 	public static void LowerAdjustBrightness(bool keep)  { isActiveAdjustBrightness = false; }
-	public static void RaiseRepeatSplash()               { isActiveRepeatSplash = true; }
 	public static void RaiseWinnerFrame()                { isActiveWinnerFrame = true; }
 	public static void RaiseGameHUD(int hud)             { isActiveGameHUD[hud] = true; }
 	public static void LowerGameHUD(int hud)             { isActiveGameHUD[hud] = false; }
+
+	// After a lost final battle: the game goes into repeat on the battle's timeser, with the
+	// timesees missed to be repeated, and the cover loads the level the repeat starts at.
+	public static void RaiseRepeatSplash()
+	{
+		isActiveRepeatSplash = true;
+		FileIO_script.SetRepeat(true);
+		FileIO_script.SetRepeatTimeser(ScoreControl_script.GetFinalBossBattleTimeser());
+		for (int i = 0; i < 12; i++)
+			FileIO_script.SetRepeatTimesee(i + 1, ScoreControl_script.gotRight[i] == 0);
+		FileIO_script.ComputeRepeatMarkers();
+		RaiseRestartDied(false, 2.0f);
+	}
 }

@@ -144,6 +144,34 @@ public class ScreensTests
 	}
 
 	[Fact]
+	public void ResultsOfALostBattlePutTheGameIntoRepeatAndLoadItsLevel()
+	{
+		StartGame();
+		FileIO_script.SetWhichCheckpointReached(5);	// the world's final level
+		ScoreControl_script.StartFinalBossBattle();
+		int timeser = ScoreControl_script.GetFinalBossBattleTimeser();
+		for (int i = 0; i < 12; i++)
+		{
+			int timesee = ScoreControl_script.GetFinalBossBattleTimesee();
+			if (timesee == 7) ScoreControl_script.GotFinalAnswerWrong(timesee);
+			else ScoreControl_script.GotFinalAnswerRight(timesee);
+		}
+		TAWindowBase.RaiseResultsFrame();
+		RunFrames(740);	// eleven right, one wrong, the message, then the repeat screen fades out
+		Assert.Null(GameObject.Find("ResultsFrame"));
+		Assert.True(TAWindowBase.isActiveRepeatSplash);
+		Assert.Equal("Dungeon4", Application.loadedLevelName);	// one timesee to repeat: the last basket
+		Assert.True(GB.noUpdate);
+		RunFrames(80);
+		Assert.False(GB.noUpdate);
+
+		FileIO_script.LoadHomeGame(0);		// the repeat as the saved game holds it
+		Assert.True(FileIO_script.IsRepeat());
+		Assert.Equal(timeser, LevelControl_script.GetTimeser());
+		Assert.Equal(7, LevelControl_script.GetTimesee(2));
+	}
+
+	[Fact]
 	public void TypedAnswerTakesDigitsAndABackspaceAndJudges()
 	{
 		StartGame();

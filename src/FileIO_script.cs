@@ -689,6 +689,11 @@ public class FileIO_script : MonoBehaviour {
 			currentGame.repeatMiniBossMarker=1-(szRepeats-(5-currentGame.repeatBasketMarker)*3);
 
 			Populate_repeatTimeseeOrderByBasket(szRepeats);
+			//the basket boss asks all three: the slots the repeats leave empty take timesees that were passed off
+			for(int i=0;i<3;i++) {
+				if(repeatTimeseeOrderByBasket[currentGame.repeatBasketMarker-1,i] == 0)
+					repeatTimeseeOrderByBasket[currentGame.repeatBasketMarker-1,i]=GetRandomRepeatTimeseeThatWasPassedOff();
+			}
 		}
 	}
 

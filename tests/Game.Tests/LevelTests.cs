@@ -204,7 +204,8 @@ public class LevelTests
 	{
 		StartGame();
 		FileIO_script.SetRepeat(true);
-		FileIO_script.currentGame.repeatBasketMarker = 1;
+		for (int i = 1; i <= 12; i++) FileIO_script.SetRepeatTimesee(i, true);
+		FileIO_script.ComputeRepeatMarkers();	// all twelve to repeat: the first basket
 		FileIO_script.currentGame.repeatMiniBossMarker = 4;	// the key of room 3 is out
 		BuildDungeon("ScratchStartLocation4");
 		RunFrames(3);

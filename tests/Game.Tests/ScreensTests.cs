@@ -169,6 +169,10 @@ public class ScreensTests
 		Assert.True(FileIO_script.IsRepeat());
 		Assert.Equal(timeser, LevelControl_script.GetTimeser());
 		Assert.Equal(7, LevelControl_script.GetTimesee(2));
+		// The basket boss asks the basket's other two: timesees that were passed off.
+		Assert.InRange(LevelControl_script.GetTimesee(0), 1, 12);
+		Assert.NotEqual(7, LevelControl_script.GetTimesee(1));
+		Assert.InRange(LevelControl_script.GetTimesee(1), 1, 12);
 	}
 
 	[Fact]

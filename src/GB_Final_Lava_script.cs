@@ -793,7 +793,8 @@ public class GB_Final_Lava_script : MonoBehaviour
     /// This is a one-way state machine. 0 waits at the boss door. 1 starts the fight. 2 raises the
     /// pad while counting down. 3 hands control to the dragon. 4 waits while the dragon runs the
     /// final battle, which sets 5 when it is over. 5 records the results. 6 lowers the pad and
-    /// restores the camera. 7 snaps the pad back up. 8 is done. Each step can fall through into the next within the same frame.
+    /// restores the camera. 7 snaps the pad back up. 8 is done. Each step can fall through into the
+    /// next within the same frame.
     /// </summary>
     public static void HandleMode()
     {

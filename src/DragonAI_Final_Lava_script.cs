@@ -46,10 +46,7 @@ public class DragonAI_Final_Lava_script : MonoBehaviour
 			ScoreControl_script.StartFact(product);
 		}
 
-		int result = 0;
-		for (int digit = 0; digit <= 9 && result == 0; digit++)
-			if (Input.GetKeyDown(digit.ToString())) result = answer.AddDigit(digit);
-		if (Input.GetKeyDown("backspace") || Input.GetKeyDown("delete")) answer.AddDigit(10);
+		int result = answer.AddTypedDigits();
 		if (result == 0 && !ScoreControl_script.timeRanOut)
 			return;
 

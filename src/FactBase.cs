@@ -99,9 +99,7 @@ public class FactBase
 		int result = 0;
 		if (acceptInput)
 		{
-			for (int digit = 0; digit <= 9 && result == 0; digit++)
-				if (Input.GetKeyDown(digit.ToString())) result = answer.AddDigit(digit);
-			if (Input.GetKeyDown("backspace") || Input.GetKeyDown("delete")) answer.AddDigit(10);
+			result = answer.AddTypedDigits();
 			if (result != 0) acceptInput = false;		// decided: the caller shows it
 		}
 		if (result == 0 && endTime > -1.0f && Time.time >= endTime)

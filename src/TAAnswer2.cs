@@ -33,14 +33,14 @@ public class TAAnswer2
     {
         return(_AddDigit(digit));
     }
-    // The digit keys typed this frame (backspace or delete takes one back): the result of the
-    // last digit added, as AddDigit's.
+    // The digit keys, on the number row or the keypad ("[0]" to "[9]"), typed this frame
+    // (backspace or delete takes one back): the result of the last digit added, as AddDigit's.
     public int AddTypedDigits()
     {
         int result = 0;
         for (int digit = 0; digit <= 9 && result == 0; digit++)
-            if (Input.GetKeyDown(digit.ToString())) result = AddDigit(digit);
-        if (Input.GetKeyDown("backspace") || Input.GetKeyDown("delete")) AddDigit(10);
+            if (TAInput.GetKeyDown(digit.ToString()) || TAInput.GetKeyDown("[" + digit + "]")) result = AddDigit(digit);
+        if (TAInput.GetKeyDown("backspace") || TAInput.GetKeyDown("delete")) AddDigit(10);
         return result;
     }
     public int[] GetCurrentDigits()

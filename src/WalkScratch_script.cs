@@ -265,6 +265,10 @@ public class WalkScratch_script : MonoBehaviour
 		if(Input.GetKeyDown("space"))
 			jumpedNow = true;
 
+		// The throw is over once its clip has run, as WalkScratchExplorer_script judges it.
+		if(throwing && !animationComp.IsPlaying("throw"))
+			throwing = throwingForRuins = false;
+
         if(Input.GetMouseButtonDown(0) || Input.GetMouseButtonDown(1) || Input.GetMouseButtonDown(2) || Input.GetKeyDown("f"))
 		{
 			// A new throw starts only after "throwing" is cleared elsewhere. If the clip is still

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's legacy Animation: no clips exist, so each state is a named clock.
 // A state plays from Play/CrossFade until Stop, or, in Once/Default wrap mode, until its length has run
-// (length is 0 unless the asset loader sets it, so such a state ends at once, like a missing clip).
+// (length is 0 unless the scene's art sets it, so such a state ends at once, like a missing clip).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,7 +20,7 @@ namespace UnityEngine
 
         internal AnimationState(string name, WrapMode wrap) { this.name = name; this.wrap = wrap; }
 
-        public float length { get; internal set; }
+        public float length { get; set; }
 
         public float time
         {

@@ -296,6 +296,77 @@ public class BattleTests
 		Assert.Equal((int)BasketBossAnswer.RetCodes.INCORRECT_SHUT, shut);
 	}
 
+	// The player of the older levels, on a floor: its "throw" clip runs 0.6 s, as the scene's art has it.
+	static void WalkingPlayer()
+	{
+		new GameObject("Floor").AddComponent<BoxCollider>().size = new Vector3(50, 1, 50);
+		GB.scratchWrapper.transform.position = new Vector3(0, 1.5f, 0);
+		GB.scratchWrapper.AddComponent<CharacterController>();
+		GB.scratchWrapper.AddComponent<AudioSource>();
+		Part(GB.scratchWrapper, "Scratch", typeof(Animation)).animation["throw"].length = 0.6f;
+		GB.scratchWrapper.AddComponent<WalkScratch_script>();
+	}
+
+	// A Ruins C berry battle, 3 x 8, as the level sets it up: the berries come out of the tiles, are
+	// caught and thrown at the snakes, one press of "f" a throw; with all three tiles hit the spikes
+	// barrier drops and the card takes its answer.
+	[Fact]
+	public void BerryBattleTakesOneThrowAPressToTheBarrierDroppingAndTheCardsAnswer()
+	{
+		StartGame();
+		WalkingPlayer();
+		GameObject berry = PickupTemplate("BerryPrefab");
+		Part(Part(berry, "Berry", typeof(Animation), typeof(AudioSource)), "Root", typeof(MeshRenderer));
+		berry.active = false;
+		Comprehension battle = new Comprehension();
+		battle.timeser = 3;
+		battle.timesee = 8;
+		foreach (string name in new[] { "spikes", "spikesStart", "spikesEnd", "spikesBarrier", "mouth", "mouthStart", "mouthEnd", "cardLocator" })
+			typeof(Comprehension).GetField(name).SetValue(battle, new GameObject(name));
+		battle.cardLocator.transform.position = new Vector3(-12.6f, 0, 12);
+		battle.cardGameObject = Part(new GameObject("Card"), "Tile", typeof(MeshRenderer));
+		battle.battleCardRoot = CardTemplate();
+		battle.battleCardRoot.active = battle.cardGameObject.active = false;
+		battle.berry = berry;
+		battle.snakeGameObjects = new GameObject[3];
+		battle.snakeLocators = new GameObject[3];
+		for (int i = 0; i < 3; i++)
+		{
+			(battle.snakeGameObjects[i] = new GameObject("Snake")).AddComponent<Animation>();
+			battle.snakeGameObjects[i].active = false;
+			(battle.snakeLocators[i] = new GameObject("SnakeLocator")).transform.position = new Vector3(0, 1, 10);	// in the aim
+		}
+		battle.snakeTex = new Material[3];
+		battle.numberBillboard = NumberBillboard();
+		battle.numberBillboard.active = false;
+		battle.ignoreColliderListForBerries = new ArrayList();
+		battle.berryColliderObjs = new GameObject[3];
+		for (int i = 0; i < 3; i++) (battle.berryColliderObjs[i] = new GameObject("c" + i)).AddComponent<MeshCollider>();
+		Driver d = Drive(() => { TAInput.DoFrame(); return battle.DoFrame(); }, true);	// as the level's Update
+		d.postRender = battle.DoPostRenderFrame;
+		GB.noUpdate = false;
+
+		GameObject caught;
+		for (int i = 0; i < 1000 && GameHUD_Pickups.numPickedUp < 3; i++)
+		{
+			if ((caught = GameObject.Find("BerryPrefab")) != null) GB.scratchWrapper.transform.position = caught.transform.position;
+			PlayerLoop.RunFrame();
+		}
+		GB.scratchWrapper.transform.position = new Vector3(0, 1.5f, 0);
+		RunFrames(100);
+		for (int thrown = 1; thrown <= 3; thrown++)
+		{
+			Assert.True(battle.spikesBarrier.active);
+			Input.QueueEvent("key f");
+			RunFrames(100);
+			Assert.Equal(thrown, GameHUD_Pickups.numThrown);
+		}
+		Assert.False(battle.spikesBarrier.active);
+		Type(24);
+		RunFrames(200);		// green, then the card goes
+		Assert.Equal(1, d.result);
+	}
+
 	// Ruins C's basket boss, set up as the level sets it, before the player who walks on a floor. A
 	// wrong answer has the boss throw a rock that blasts the player; once revived, the battle goes on.
 	[Fact]
@@ -305,12 +376,7 @@ public class BattleTests
 		new GameObject("GB_Ruins").AddComponent<GB_Ruins_script>().enabled = false;	// only its textures
 		new GameObject("DungeonSounds").AddComponent<SndD>();
 		Camera.main.gameObject.AddComponent<FollowScratch_script>().enabled = false;	// the shakes' camera, woken only
-		new GameObject("Floor").AddComponent<BoxCollider>().size = new Vector3(50, 1, 50);
-		GB.scratchWrapper.transform.position = new Vector3(0, 1.5f, 0);
-		GB.scratchWrapper.AddComponent<CharacterController>();
-		GB.scratchWrapper.AddComponent<AudioSource>();
-		Part(GB.scratchWrapper, "Scratch", typeof(Animation));
-		GB.scratchWrapper.AddComponent<WalkScratch_script>();
+		WalkingPlayer();
 		GameObject rocky = new GameObject("Rocky");
 		rocky.AddComponent<Animation>();
 		rocky.transform.position = new Vector3(0, 0.5f, 10);

@@ -418,7 +418,7 @@ public class LevelTests
 			RunFrames(1);		// the dragon asks its next fact
 			foreach (char c in DragonInView.Product.ToString())
 			{
-				Input.QueueEvent("key " + c);
+				Input.QueueEvent(asked == 0 ? "key [" + c + "]" : "key " + c);	// the first on the keypad
 				PlayerLoop.RunFrame();
 			}
 		}

@@ -221,11 +221,15 @@ public class ScoreControl_script : MonoBehaviour
 		return true;
 	}
 
-	// After the final battle: one more attempt at the timeser, finished when it was won.
+	// After the final battle: one more attempt at the timeser, finished when it was won; a won
+	// repeat ends the repeat, so the game goes on with the next timeser.
 	public static void RecordTimeserResults()
 	{
 		FileIO_script.IncrementTimeserStats_Attempts(battleTimeser);
 		if (DidWeWinFinalBattle())
+		{
 			FileIO_script.SetTimeserStats_Finished(battleTimeser);
+			FileIO_script.SetRepeat(false);
+		}
 	}
 }

@@ -176,6 +176,8 @@ public class TAWindowBase : MonoBehaviour
 		for (int i = 0; i < 12; i++)
 			FileIO_script.SetRepeatTimesee(i + 1, ScoreControl_script.gotRight[i] == 0);
 		FileIO_script.ComputeRepeatMarkers();
+		// From here the checkpoint counter and the repeat's marker name the level together.
+		FileIO_script.SetWhichCheckpointReached(FileIO_script.GetRepeatBasketMarker());
 		RaiseRestartDied(false, 2.0f);
 	}
 }

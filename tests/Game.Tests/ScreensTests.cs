@@ -173,6 +173,16 @@ public class ScreensTests
 		Assert.InRange(LevelControl_script.GetTimesee(0), 1, 12);
 		Assert.NotEqual(7, LevelControl_script.GetTimesee(1));
 		Assert.InRange(LevelControl_script.GetTimesee(1), 1, 12);
+
+		TAWindowBase.RaiseCheckpoint();		// the repeat's checkpoint, counted as GB_Dungeon_script counts it
+		FileIO_script.IncrementCheckpointReached();
+		RunFrames(155);
+		Assert.Equal("Dungeon5", Application.loadedLevelName);
+		ScoreControl_script.StartFinalBossBattle();		// won this time
+		for (int i = 0; i < 12; i++) ScoreControl_script.GotFinalAnswerRight(ScoreControl_script.GetFinalBossBattleTimesee());
+		ScoreControl_script.RecordTimeserResults();
+		Assert.False(FileIO_script.IsRepeat());
+		Assert.Equal(FileIO_script.GetTimeserOrderForMap(1), LevelControl_script.GetTimeser());
 	}
 
 	[Fact]

@@ -77,6 +77,7 @@ public class RegistrationTests : IDisposable
     public void ATamperedAccessLevelIsRefused()
     {
         RegistrationAccessLevel.SetAccessLevel("a01100", OtherMachine);
+        Assert.Equal("a01100", RegistrationAccessLevel.GetAccessLevel(OtherMachine));   // read back before the edit
         string acl = Path.Combine(dataFolder, "acl.txt");
         File.WriteAllText(acl, File.ReadAllText(acl).Replace("a01100", "a01111"));
         Assert.Equal("", RegistrationAccessLevel.GetAccessLevel(OtherMachine));

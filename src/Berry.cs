@@ -506,8 +506,8 @@ public class Berry
 		// Speed along the curve is 20 units per second.
 		throwDuration = dist / 20f;
 		// The hit fraction grows with distance, e.g. 10 units gives 0.65 and 20 units gives 0.85;
-		// at about 27.5 units it reaches 1, and the clamped p only reaches it on the last frame.
-		throwStopEarlyTime = .65f + ((dist - 10f) / 10f) * .2f;
+		// from about 27.5 units on it is held at 1, which the clamped p reaches on the last frame.
+		throwStopEarlyTime = Mathf.Min(1f, .65f + ((dist - 10f) / 10f) * .2f);
 		mode = 4;
 		bezier = new TABezier();
 		Vector3 start = throwStartLocation;

@@ -19,7 +19,17 @@ public class BerryPickup
     protected float growth=3;
     protected Color color;
 
-    protected Material FlashMaterial = new Material("Shader \"Hidden/BerryPickupMaterial\" {SubShader {    Pass {        Blend SrcAlpha OneMinusSrcAlpha        ZWrite Off\t\t Cull Off\t\t Lighting Off\t\t BindChannels\t\t {\t\t\t Bind \"Vertex\", vertex\t\t\t Bind \"TexCoord\", texcoord\t\t\t Bind \"Color\", color\t\t }        SetTexture [_BerryPickupMaterialTexture] { combine texture * primary}    }}}");
+    private static Material sharedFlashMaterial;
+    protected Material FlashMaterial = GetSharedFlashMaterial();
+
+    private static Material GetSharedFlashMaterial()
+    {
+        if(sharedFlashMaterial == null)
+        {
+            sharedFlashMaterial = new Material("Shader \"Hidden/BerryPickupMaterial\" {SubShader {    Pass {        Blend SrcAlpha OneMinusSrcAlpha        ZWrite Off\t\t Cull Off\t\t Lighting Off\t\t BindChannels\t\t {\t\t\t Bind \"Vertex\", vertex\t\t\t Bind \"TexCoord\", texcoord\t\t\t Bind \"Color\", color\t\t }        SetTexture [_BerryPickupMaterialTexture] { combine texture * primary}    }}}");
+        }
+        return sharedFlashMaterial;
+    }
 
 
     public BerryPickup(Vector3 _location,Texture2D _flash)

@@ -301,6 +301,7 @@ public class CollectableSphere
         Vector3 v = sphere.transform.TransformDirection(Vector3.forward * (0.8f + UnityEngine.Random.value)) + Vector3.up * (0.8f + UnityEngine.Random.value);
         sphere.rigidbody.isKinematic = false;
         sphere.rigidbody.freezeRotation = true;
+        sphere.rigidbody.velocity = Vector3.zero;
         sphere.rigidbody.AddForce(v * (500f + 500f * UnityEngine.Random.value));
         launchTime = Time.time;
         CalculateHoverVariables();

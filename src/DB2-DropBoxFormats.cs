@@ -15,11 +15,12 @@ class DropBox2_Cell : DropBox0_Base
    }
 
    /// <summary>
-   /// Only cellMesh is checked here. LS_Cell also reads scratchStart, during setup.
+   /// Checks cellMesh and scratchStart, which LS_Cell reads during setup.
    /// </summary>
    override public bool AssertAllAssets ()
    {
       if (cellMesh == null) return (false);
+      if (scratchStart == null) return (false);
 
       return (true);
    }

@@ -135,8 +135,8 @@ public partial class DrawDigits
 			// middle zero is kept.
 			if(tmp >= 100)
 			{
-				digits[idx++] = 1;
-				tmp -= 100;
+				digits[idx++] = tmp/100;
+				tmp %= 100;
 			}
 			if(tmp >= 10 || number >= 100)
 			{

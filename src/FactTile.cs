@@ -182,6 +182,7 @@ public class FactTile
 		
 		
 		tile = (GameObject) Object.Instantiate(cardGameObject);
+		tile.SetActiveRecursively(true);
 		tile.transform.parent = parent.transform;
 		tile.transform.localRotation = Quaternion.identity;
 		// Reading renderer.material makes a material for this instance, so setting "_Darkening"
@@ -237,8 +238,8 @@ public class FactTile
 				break;
 		}
 		
-		// The template is turned off after it has been copied, so every later tile built from it
-		// is also created inactive.
+		// The template is turned off after it has been copied; each copy is switched on when it is
+		// made, so later tiles built from it are still shown.
 		cardGameObject.SetActiveRecursively(false);		// We're done dreaming about the card, go back to bed, card.
 		
 	}

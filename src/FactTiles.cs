@@ -151,8 +151,13 @@ public class FactTiles
 	
 	protected void _SetHit() 
 	{
-		// The search goes from the highest index down, so the tiles get marked as hit in the same
-		// order that the walk above hands them out.
+		// The tile last handed out by the walk above is marked as hit; when there is none, the search
+		// goes from the highest index down.
+		if ( nextAvailableTile >= 0 && nextAvailableTile < tiles.Length && ! tiles[nextAvailableTile].IsHit() )
+		{
+			tiles[nextAvailableTile].SetHit() ;
+			return ;
+		}
 		for ( int i = tiles.Length-1; i >= 0; --i) 
 		{
 			if ( ! tiles[i].IsHit() ) 

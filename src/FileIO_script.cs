@@ -768,6 +768,7 @@ public class FileIO_script : MonoBehaviour {
 	public static void LoadGame(string pathAndFilename) {
 		if(GB.online) return;
 		CloseGame();
+		bool gameRead=false;
 		try {
 			currentPathAndFilename=string.Copy(pathAndFilename);
 			StreamReader reader = File.OpenText( pathAndFilename );
@@ -929,6 +930,7 @@ public class FileIO_script : MonoBehaviour {
 			}
 
 			reader.Close();
+			gameRead=true;
 
 			startGameTime=Time.time;
 			if(GB.pingHome) {
@@ -936,6 +938,10 @@ public class FileIO_script : MonoBehaviour {
 			}
 
 		} catch {
+			if(!gameRead) {
+				currentGame=null;
+				currentPathAndFilename=null;
+			}
 			GB.Err(1,"could not load game [" + pathAndFilename + "]");
 		}
 	}

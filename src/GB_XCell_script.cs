@@ -47,7 +47,7 @@ public class GB_XCell_script : MonoBehaviour {
 	static GameObject objTorchBarriers;
 	
 	/// <summary>
-	/// Never given a value here, so it starts at zero and LateUpdate scales the model by it; only y
+	/// Taken from the model's scale on the first LateUpdate, which then scales the model by it; only y
 	/// is set, during the shrink.
 	/// </summary>
 	protected Vector3 oldScale;
@@ -260,7 +260,7 @@ public class GB_XCell_script : MonoBehaviour {
 			Time.time-hintTimer > 120.0f) {
 				hintsOn = true;
 				
-				for (int i=0; i<4; i++) {
+				for (int i=0; arrowLocs != null && i<4; i++) {
 					// Needs arrowPrefab and four entries in arrowLocs; neither is set in this
 					// file.
 					Instantiate(arrowPrefab, arrowLocs[i].transform.position, arrowLocs[i].transform.rotation);
@@ -374,6 +374,8 @@ public class GB_XCell_script : MonoBehaviour {
 	//
 	public void LateUpdate() {
 		if (scratchForUnityTransform) {
+			if (oldScale == Vector3.zero)
+				oldScale = scratchForUnityTransform.localScale;
 			if (shrinking)
 				scratchForUnityTransform.localScale = oldScale*(1f - shrinkSize * 0.5f);
 			else

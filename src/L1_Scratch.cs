@@ -336,9 +336,9 @@ public class L1_Scratch
                      // Gravity here is applied as g*dt², a small downward step each frame. It does
                      // not build up velocity across frames.
                      direction.y			-= (gravity * Time.smoothDeltaTime * Time.smoothDeltaTime);	// of gravity
-                     // The position is set directly, so the CharacterController does not resolve
-                     // collisions for this move.
-                     scratchGameObject.transform.position += direction;							// new scratch pos
+                     // The move goes through the CharacterController, so it resolves collisions
+                     // for this move.
+                     characterController.Move(direction);							// new scratch pos
               }
 
               // scratch visibility                                                                       */

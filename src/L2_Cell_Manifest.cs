@@ -81,6 +81,7 @@ class L2_Cell_Manifest
                      }
                   }
                }
+               LM_AssetList.SetAssetRef (currAsset, monitor.obj);
             }
             else
             {
@@ -88,6 +89,7 @@ class L2_Cell_Manifest
             }
             // Clearing the monitor lets the next call start a new load.
             monitor = null;
+            InitiateAssetMemoryLoad (LM_AssetList.AssetsEnum.CELL);
          }
       }
 

@@ -217,12 +217,6 @@ internal class LM_DownloadableAsset {
             else
             {
                 state++;
-                www = new WWW( clientSideAssetCacheURL );
-                if ( www == null )
-                {  
-                    LM_ErrorManager.FatalError( "LM_DownloadManager", "in LM_DownloadableAsset, www == null for " + clientSideAssetCacheURL );
-                }
-                state = 10;
             }
             startTime = Time.time;
             return( frameRetVal );

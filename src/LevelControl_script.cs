@@ -160,6 +160,11 @@ public class LevelControl_script : MonoBehaviour
                 if (whichCheckpoint2 == 4) { worldName = name + "_RmD"; }
                 if (whichCheckpoint2 == 5) { worldName = name + "_RmE"; }
             }
+            else if (name == LevelControl_script.nameRock)
+            {
+                // should always just be one level
+                worldName = name;
+            }
         }
 
         // turn mirror camera back on after cell

@@ -81,9 +81,9 @@ public class MiscTopShadow_script : MonoBehaviour {
 		// Requires a parent; the whole parent hierarchy is the shadow caster.
 		target = transform.parent.gameObject;
 		
-		// move all child GameObjects to layer Default so they don't cast direct shadows
-		SetLayerRecursively(target.transform,0);
+		// move all child GameObjects to the caster layer so the shadow camera renders them and the projector skips them
 		targetLayer = 13;
+		SetLayerRecursively(target.transform,targetLayer);
 		
 		// create new child object containing the camera
 		child = new GameObject("ChildCamProjector");

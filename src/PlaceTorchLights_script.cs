@@ -151,9 +151,11 @@ public class PlaceTorchLights_script : MonoBehaviour {
 		// light objects is reused for both sets.
 		torchParentHighLOD.SetActiveRecursively(false);
 		
-		// Every one of the 10 slots is dereferenced, so all ten locators, and wallLo entries for
-		// them, must exist.
+		// Slots without a placed torch are skipped, as are missing wallLo entries.
 		for (int idx=0; idx<10;++idx) {
+			if (torchesLo[idx] == null || torchLightsHigh[idx] == null) {
+				continue;
+			}
 			torchLightsHigh[idx].transform.parent				= torchesLo[idx].transform;
 			torchLightsHigh[idx].transform.position				= torchLightsLocationsLo[idx].transform.position;
 			
@@ -167,7 +169,9 @@ public class PlaceTorchLights_script : MonoBehaviour {
 			}
 
 			CharacterShadow script2 							= (CharacterShadow)torchLightsHigh[idx].GetComponent(typeof(CharacterShadow));
-			script2.torchWallMaterialLo						= wallLo[idx].renderer.material;
+			if (wallLo[idx] != null) {
+				script2.torchWallMaterialLo						= wallLo[idx].renderer.material;
+			}
 		}
 
 		// This reactivates the moved lights and flames too, because they are now children of

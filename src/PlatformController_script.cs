@@ -116,9 +116,9 @@ public class PlatformController_script
 			for (int i = 0; i < 13; i++) {
 				if (underScratch == platforms [i].name || underScratch == hinges [i].name) {
 					timeOnPlatform += Time.deltaTime;
-					// This check runs every frame past the limit, so warpStartTime keeps moving
-					// until timeOnPlatform is cleared when the warp ends.
-					if(timeOnPlatform > WARPTIME){
+					// This check runs every frame past the limit, so it only starts a warp when
+					// none is already running; timeOnPlatform is cleared when the warp ends.
+					if(timeOnPlatform > WARPTIME && !warping){
 						warping = true;
 						warpStartLoc = scratchWrapper.transform.position;
 						warpStartTime = Time.time;

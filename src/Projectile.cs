@@ -179,7 +179,7 @@ public class Projectile
 			sampleX = samples [idxOfNext - 1].x / arsdfKerningLeft;
 		}
 		
-		float yValue = Mathf.Lerp (sampleY, sampleNextY, (x - sampleX) / (sampleNextX - sampleX));
+		float yValue = Mathf.Lerp (sampleY, sampleNextY, Mathf.InverseLerp (sampleX, sampleNextX, x));
 		
 		// Now normalize
 		return yValue / arsdfKerningLeft;

@@ -88,7 +88,7 @@ internal class SaveToFileUsingThread {
     {
         try
         {
-            var fs = new FileStream( filename, FileMode.OpenOrCreate );
+            var fs = new FileStream( filename, FileMode.Create );
             var bw = new BinaryWriter( fs );
             bw.Write( data );
             bw.Close();

@@ -124,7 +124,7 @@ public partial class ThoughtParticle
 		Vector3 crossProduct = Vector3.Cross(v1, v2);
 		
 		//inverted images here
-		angleInRadians = Mathf.Asin(crossProduct.z);
+		angleInRadians = Mathf.Atan2(crossProduct.z, Vector3.Dot(v1, v2));
 		if(angleInRadians < 0) { angleInRadians += 2*Mathf.PI; }
 
 	}

@@ -93,6 +93,18 @@ public class FileIOTests : IDisposable
         Assert.True(FileIO_script.GetTimeserStats_Skip(5));
         Assert.Equal(2, FileIO_script.GetCurrentWorld());
         Assert.Equal(4, FileIO_script.GetWhichCheckpointReached());
+
+        // A save with a line that is no number partway through is not loaded, so the next flush
+        // leaves it as it was.
+        FileIO_script.CloseGame();
+        string file = Path.Combine(SavedGames, "Home", "hm" + slot + ".txt");
+        string[] lines = File.ReadAllLines(file);
+        lines[20] = "x";
+        File.WriteAllLines(file, lines);
+        FileIO_script.LoadHomeGame(slot);
+        Assert.False(FileIO_script.GameInPlay());
+        FileIO_script.CloseGame();
+        Assert.Equal(lines, File.ReadAllLines(file));
     }
 
     [Fact]

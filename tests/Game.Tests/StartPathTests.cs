@@ -124,7 +124,7 @@ public class StartPathTests : IDisposable
 
     // The shipped bundles, the CELL bundle's start point moved off the origin; the player is looked
     // at once the CELL bundle is in and the player active (it falls, there being no floor, so only
-    // x and z are checked). A cached CELL that fails its check (a longer copy, its start point moved,
+    // x and z are checked), then stands on a floor put under it. A cached CELL that fails its check (a longer copy, its start point moved,
     // under the shipped copy's hash) is fetched again and written over whole.
     [Theory]
     [InlineData(false)]
@@ -151,5 +151,10 @@ public class StartPathTests : IDisposable
 
         Assert.Equal(12f, LM_Global.scratch.GetPosition().x);
         Assert.Equal(-8f, LM_Global.scratch.GetPosition().z);
+        GameObject floor = new GameObject("Floor");
+        floor.AddComponent<BoxCollider>();
+        floor.transform.position = new Vector3(12, -1, -8);  // its top at -0.5
+        for (int i = 0; i < 200; i++) PlayerLoop.RunFrame();
+        Assert.Equal(-0.5f, LM_Global.scratch.GetPosition().y, 3);
     }
 }

@@ -354,6 +354,7 @@ public class BattleTests
 		}
 		GB.scratchWrapper.transform.position = new Vector3(0, 1.5f, 0);
 		RunFrames(100);
+		Assert.Equal(3, Array.FindAll(UnityEngine.Object.FindObjectsOfType(typeof(GameObject)), o => o.name == "Tile" && o != battle.cardGameObject && ((GameObject)o).active).Length);	// the tiles, copies of the hidden card, all shown
 		for (int thrown = 1; thrown <= 3; thrown++)
 		{
 			Assert.True(battle.spikesBarrier.active);

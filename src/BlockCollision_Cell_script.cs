@@ -16,8 +16,7 @@ public class BlockCollision_Cell_script : MonoBehaviour {
         // Upper bound is exclusive, so this yields 0 to 9, one per case below.
         int rboun = Random.Range(0, 10);
         AudioClip roundSound = WA.S.stoneBounce1Asset;
-        int t5 = rboun;
-        switch (t5) {
+        switch (rboun) {
             case 0: {
                 roundSound = WA.S.stoneBounce1Asset;
             }

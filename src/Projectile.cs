@@ -152,11 +152,11 @@ public class Projectile
 	protected float _MotionCurve (float x)
 	{
 		// Disconcertingly enough, this was an integer
-		float arsdfKerningLeft = 40;
+		float curveSide = 40;
 		// If no sample reaches x, the last sample is used.
 		int idxOfNext = samples.Length - 1;
 		for(int i = 0; i < samples.Length; i++){
-			float currSampleX = samples [i].x / arsdfKerningLeft;
+			float currSampleX = samples [i].x / curveSide;
 			
 			// Need equals sign for x being 0.0
 			if (currSampleX >= x) {
@@ -168,20 +168,20 @@ public class Projectile
 		float sampleY = samples [idxOfNext].y;
 		float sampleNextY = samples [idxOfNext].y;
 		
-		float sampleX = samples [idxOfNext].x / arsdfKerningLeft;
-		float sampleNextX = samples [idxOfNext].x / arsdfKerningLeft;
+		float sampleX = samples [idxOfNext].x / curveSide;
+		float sampleNextX = samples [idxOfNext].x / curveSide;
 		
 		if(idxOfNext > 0){
 			sampleY = samples [idxOfNext - 1].y;
 		}
 		
 		if(idxOfNext > 0){
-			sampleX = samples [idxOfNext - 1].x / arsdfKerningLeft;
+			sampleX = samples [idxOfNext - 1].x / curveSide;
 		}
 		
 		float yValue = Mathf.Lerp (sampleY, sampleNextY, Mathf.InverseLerp (sampleX, sampleNextX, x));
 		
 		// Now normalize
-		return yValue / arsdfKerningLeft;
+		return yValue / curveSide;
 	}
 }

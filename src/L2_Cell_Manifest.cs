@@ -62,8 +62,7 @@ class L2_Cell_Manifest
          }
          else if (retVal == AssetRequestMonitor.CODE_COMPLETED)
          {
-            // The texture bundle's objects are instantiated as scene copies rather than stored in
-            // a slot.
+            // The texture bundle's objects are also instantiated as scene copies.
             if (currAsset == LM_AssetList.AssetsEnum.DUNGEON_TEXTURES)
             {
                Object[]  objList;
@@ -81,12 +80,8 @@ class L2_Cell_Manifest
                      }
                   }
                }
-               LM_AssetList.SetAssetRef (currAsset, monitor.obj);
             }
-            else
-            {
-               LM_AssetList.SetAssetRef (currAsset, monitor.obj);
-            }
+            LM_AssetList.SetAssetRef (currAsset, monitor.obj);
             // Clearing the monitor lets the next call start a new load.
             monitor = null;
             InitiateAssetMemoryLoad (LM_AssetList.AssetsEnum.CELL);

@@ -124,8 +124,9 @@ public class StartPathTests : IDisposable
 
     // The shipped bundles, the CELL bundle's start point moved off the origin; the player is looked
     // at once the CELL bundle is in and the player active (it falls, there being no floor, so only
-    // x and z are checked), then stands on a floor put under it. A cached CELL that fails its check (a longer copy, its start point moved,
-    // under the shipped copy's hash) is fetched again and written over whole.
+    // x and z are checked), then stands on a floor put under it. A cached CELL that fails its check
+    // (a longer copy, its start point moved, under the shipped copy's hash) is fetched again and
+    // written over whole.
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
@@ -139,12 +140,13 @@ public class StartPathTests : IDisposable
         string cell = Path.Combine(dataFolder, "AssetBundles", "CELL.assetbundle");
         byte[] body = System.Text.Encoding.ASCII.GetBytes("AssetBundle\nCELL\nCELL/DropBox : DropBox2_Cell_Mono\nCELL/DropBox/scratchStart : position=12;0;-8\n");
         byte[] check = System.Text.Encoding.ASCII.GetBytes("#" + Convert.ToBase64String(System.Security.Cryptography.MD5.HashData(body)));
-        File.WriteAllBytes(cell, body.Concat(check).Concat(new byte[] { 0, 0, 0, (byte)body.Length }).ToArray()); // the length is under 256
+        Func<byte[], byte[]> checkedBundle = text => text.Concat(check).Concat(new byte[] { 0, 0, 0, (byte)text.Length }).ToArray(); // the length is under 256
+        File.WriteAllBytes(cell, checkedBundle(body));
         if (staleCopyCached)
         {
             byte[] stale = System.Text.Encoding.ASCII.GetBytes("AssetBundle\nCELL\nCELL/DropBox : DropBox2_Cell_Mono\nCELL/DropBox/scratchStart : position=99;0;-80\n");
             Directory.CreateDirectory(Path.Combine(dataFolder, "AssetCache"));
-            File.WriteAllBytes(Path.Combine(dataFolder, "AssetCache", "CELL.assetbundle"), stale.Concat(check).Concat(new byte[] { 0, 0, 0, (byte)stale.Length }).ToArray());
+            File.WriteAllBytes(Path.Combine(dataFolder, "AssetCache", "CELL.assetbundle"), checkedBundle(stale));
         }
 
         RunTheStart(() => LM_AssetBundleList.GetAssetBundleRef(LM_AssetBundleList.AssetBundleEnum.CELL) != null && LM_Global.scratch.IsActive());

@@ -54,7 +54,7 @@ public class GB_XCell_script : MonoBehaviour {
 	protected bool shrinking = false;
 	protected float shrinkSize = 0;
 	protected float shrinkSizeAdd = 0;
-	protected float shrinkSpeed;
+	protected float shrinkSpeed = 2.0f;
 	protected Vector3 shrinkStartPos = new Vector3();
 	protected float shrinkStartTime = 0;
 	
@@ -330,8 +330,7 @@ public class GB_XCell_script : MonoBehaviour {
 				shrinkStartTime = Time.time;
 			}
 			
-			// Progress from 0 to 1 over shrinkSpeed seconds; shrinkSpeed has no value here, and at
-			// zero the result is infinite and clamps to 1 at once.
+			// Progress from 0 to 1 over shrinkSpeed seconds.
 			shrinkSize = (Time.time - shrinkStartTime) / shrinkSpeed;
 			
 			if (shrinkSize > 1)

@@ -301,7 +301,10 @@ public class LevelTests
 		Assert.False(TAWindowBase.isActiveCheckpoint);
 
 		player.transform.position = new Vector3(0, 2, 20);
-		RunFrames(3);
+		RunFrames(50);
+		Assert.InRange(player.transform.position.z, 1f, 19f);	// halfway to the shrink location
+		Assert.False(TAWindowBase.isActiveCheckpoint);
+		RunFrames(60);
 		Assert.Equal(-1, WalkScratch_script.restrictMovementIdx);	// freed at the end of the shrink
 		Assert.True(TAWindowBase.isActiveCheckpoint);
 		RunFrames(155);
